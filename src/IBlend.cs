@@ -1,0 +1,9 @@
+/// <summary>
+/// Exposes a single read-only string.
+/// </summary>
+public interface IBlend
+{
+
+    string shit { get; }
+
+}

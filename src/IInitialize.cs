@@ -1,0 +1,4 @@
+/// <summary>
+/// Single setup hook for objects that need initialising.
+/// </summary>
+public interface IInitialize { void Initialize(); }

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SeatsContainerBahaviour : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

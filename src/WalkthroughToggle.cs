@@ -1,0 +1,64 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WalkthroughToggle : MonoBehaviour
+{
+    [SerializeField]
+    Toggle toggle;
+
+    /// <summary>
+    /// Static, so every instance and WalkthroughManager share one enabled state.
+    /// </summary>
+    public static System.Action<bool> onValuesChanged;
+
+    public static bool WalkthroughEnabled
+    {
+        get => _walkthroughEnabled;
+        set
+        {
+            if (_walkthroughEnabled != value)
+            {
+                _walkthroughEnabled = value;
+                // The setter already changed the field, so the inner equality check stops this
+                // from recursing or invoking twice.
+                OnToggleValueChanged(value);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Tutorials start disabled until the player turns them on.
+    /// </summary>
+    private static bool _walkthroughEnabled = false;
+
+    #region Unity functions
+    void OnEnable()
+    {
+        if (toggle.isOn != WalkthroughEnabled)
+        {
+            // Syncs the UI to the shared value before listening, so this assignment doesn't echo
+            // back as a change.
+            toggle.isOn = WalkthroughEnabled;
+        }
+
+        // add event listener
+        toggle.onValueChanged.AddListener(OnToggleValueChanged);
+    }
+
+    void OnDisable()
+    {
+        // remove event listener
+        toggle.onValueChanged.RemoveListener(OnToggleValueChanged);
+    }
+    #endregion
+    #region Internal Logic
+    static void OnToggleValueChanged(bool on)
+    {
+        if (WalkthroughEnabled != on)
+        {
+            WalkthroughEnabled = on;
+            onValuesChanged?.Invoke(on);
+        }
+    }
+    #endregion
+}
