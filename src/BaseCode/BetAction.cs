@@ -36,7 +36,7 @@ namespace BaseCode
         /// <summary>
         /// The values are stored as given. The index is not checked against the 0 to 3 range.
         /// </summary>
-        public BetAction(BetType betType, decimal betAmount, int betIndex, bool betAll)
+        public BetAction(BetType betType, decimal betAmount, int betIndex, bool betAll = false)
         {
             BetType = betType;
             BetAmount = betAmount;

@@ -1,6 +1,4 @@
 using BaseCode;
-using Rensario.GamesEngine.Common.Logic.Engine;
-using Rensario.GamesEngine.Common.Logic.Games;
 using Rensario.ExternalGamesEngines.Common;
 using Newtonsoft.Json;
 
