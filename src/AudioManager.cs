@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using Rensario.GamesEngine.Common;
 
 /// <summary>
 /// Builds one AudioSource per configured Sound and lets callers look sources up by AudioClipNames.

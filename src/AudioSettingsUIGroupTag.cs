@@ -1,5 +1,3 @@
-using Rensario.GamesEngine.Common;
-using Rensario.GamesEngine.Common.Interfaces;
 
 /// <summary>
 /// Registers this tag so the audio settings group can be requested through the reference holder.

@@ -1,4 +1,3 @@
-using Rensario.GamesEngine.Common.Logic;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;

@@ -107,7 +107,7 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
     public abstract void Bet(decimal amount, int index);
     public abstract void BetAll();
     
-    public virtual void RemoveBetFromTotal(int index, decimal? betTotal)
+    public virtual void RemoveBetFromTotal(int index, decimal? betTotal = null)
     {
         // Null removes the whole stake. With SideBets[1] = 10, removing 4 leaves 6 and redraws;
         // null leaves 0 and zeroes the container.

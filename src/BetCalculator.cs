@@ -1,7 +1,6 @@
 using System.Linq;
 using Rensario.GamesEngine.Common.Logic.Helpers;
 using UnityEngine;
-using KeyChips;
 using TMPro;
 using UnityEngine.Localization.Settings;
 using static UnityEngine.EventSystems.EventTrigger;

@@ -1,10 +1,8 @@
-using KeyChips;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Localization.Settings;
 using Game_Engine;
-using Sfs2X.Entities.Data;
 using System.Collections.Generic;
 using System.Collections;
 

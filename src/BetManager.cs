@@ -4,6 +4,7 @@ using System.Linq;
 using Game_Engine;
 using Newtonsoft.Json;
 using UnityEngine;
+using BaseCode;
 
 /// <summary>
 /// Snapshot of the previous round kept across scenes to repeat those bets.
@@ -356,10 +357,10 @@ public class BetManager : MonoBehaviour
     public void PlaceAnte(int index) => PlaceAnte(index, null);
     public void PlaceAnte(int index, decimal? totalBetInput)
     {
-        // The check allows index up to SEATS_ON_TABLE, one higher than the message states.
-        if (index >= BaseCode.SEATS_ON_TABLE + 1 || index < 0)
+        // The check allows index up to SEATS_IN_GAME, one higher than the message states.
+        if (index >= EngineStateData.SEATS_IN_GAME + 1 || index < 0)
         {
-            throw new Exception($"Buy in ante index cannot be less then zero or larger then {BaseCode.SEATS_ON_TABLE - 1}. Input index: {index}");
+            throw new Exception($"Buy in ante index cannot be less then zero or larger then {EngineStateData.SEATS_IN_GAME - 1}. Input index: {index}");
         }
         
         // Antes can only change before the first queue is built.
@@ -395,9 +396,9 @@ public class BetManager : MonoBehaviour
 
     private void OnReceivedRGSResponse(object sender, BettingRounds args)
     {
-        // Responses to the ante request are skipped; later responses apply the action this client
-        // last sent.
-        if (args == BettingRounds.Antes)
+        // The response to the buy-in (PreflopBet) is skipped; later responses apply the action this
+        // client last sent.
+        if (args == BettingRounds.PreflopBet)
         {
             return;
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using BaseCode;
 
 /// <summary>
 /// Drives the per-seat betting UI: seat states, bet and buy-in texts, totals and the check/fold

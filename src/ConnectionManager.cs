@@ -154,10 +154,10 @@ public class ConnectionManager : Singleton<ConnectionManager>
         }
 
         urlGenerator.UpdateEndpoints(
-            actionUrlEndpoint: "PlaceBet",
-            balanceUrlEndpoint: gameSessionData.LoadGameData.BalanceUrl,
-            notifyUrlEndpoint: gameSessionData.LoadGameData.NotifyUrl,
-            endUrlEndpoint: gameSessionData.LoadGameData.EndUrl
+            actionEndpoint: "PlaceBet",
+            getBalanceEndpoint: gameSessionData.LoadGameData.BalanceUrl,
+            notifyEndpoint: gameSessionData.LoadGameData.NotifyUrl,
+            endEndpoint: gameSessionData.LoadGameData.EndUrl
         );
 
         JSlibCaller.CallGameDataLoaded();
@@ -330,7 +330,7 @@ public class ConnectionManager : Singleton<ConnectionManager>
                 // reports InRound and resumes betting.
                 if (currentBettingRound != gameSessionData.LastEngineState.CurrentRound) {
                     currentBettingRound = gameSessionData.LastEngineState.CurrentRound;
-                    switch (currentBettingRound) {
+                    switch (currentBettingRound - 1) { // CurrentRound counts from 1, BettingRounds from 0
                         case (int)BettingRounds.PreflopBet:
                             // Invoked without a null check, so at least one listener must be
                             // subscribed before any bet response arrives.

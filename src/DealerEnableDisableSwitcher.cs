@@ -1,4 +1,4 @@
-using Externals;
+using DealerToogleButton = Externals.DealerToogleButton;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -47,7 +47,7 @@ internal class FlopState : BaseBetState
             // the flop; otherwise the card is placed straight into slot i with no sound or delay.
             if (Singleton<LastGameOutcomeManager>.Instance.GameRoundComplete()
                 || Singleton<LastGameOutcomeManager>.Instance.LoadedRound <
-                LastGameOutcomeManager.BetRounds.FLOP)
+                BettingRounds.FlopBet)
             {
                 // int.MinValue is passed as the slot index on the animated path, while the other
                 // path passes a real slot.

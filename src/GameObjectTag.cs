@@ -1,4 +1,3 @@
-using Rensario.GamesEngine.Common;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Rensario.GamesEngine.Common;
-using Rensario.GamesEngine.Common.Interfaces;
 using UnityEngine.UI;
 
 /// <summary>

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using BaseCode;
 /// <summary>
 /// The total bets and total wins on the side of the screen.
 /// </summary>

@@ -25,6 +25,7 @@ public enum BettingRounds
 [Serializable]
 public enum SideBetsId
 {
+    None = -1, // no side bet: below every id, and the Enum.GetValues loops over side bets skip it
     TwoBet,
     ThreeBet,
     ThreeCardCombo,

@@ -10,7 +10,7 @@ public static class Helper
     /// The duration is scaled by timeScale. With timeScale 0 the loop ends at once and the object
     /// jumps to b.
     /// </summary>
-    public static IEnumerator MoveFromTo(Transform objectToMove, Vector3 a, Vector3 b, float speed, bool delay = true)
+    public static IEnumerator MoveFromTo(this Transform objectToMove, Vector3 a, Vector3 b, float speed, bool delay = true)
     {
         speed *= Time.timeScale;
         if (delay)

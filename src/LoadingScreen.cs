@@ -1,4 +1,3 @@
-using Rensario.GamesEngine.Common.Logic;
 using System;
 using System.Collections;
 using UnityEngine;

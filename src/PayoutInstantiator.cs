@@ -34,7 +34,7 @@ public class PayoutInstantiator : MonoBehaviour
     public void InitializePayouts()
     {
         InstantiatePayoutsWithTitle("SIDE BETS\nPAYOUT TABLES",
-        System.Enum.GetValues(typeof(SideBetsId)).Cast<SideBetsId>().Select(id => sideBetManager.GetSideBetSO(id).payoutTable));
+        System.Enum.GetValues(typeof(SideBetsId)).Cast<SideBetsId>().Where(id => id != SideBetsId.None).Select(id => sideBetManager.GetSideBetSO(id).payoutTable));
         InstantiatePayoutsWithTitle("MAIN GAME\nQUALIFIED BLIND\nPAYOUT TABLES", qualifyBlinds);
         InstantiatePayoutsWithTitle("MAIN GAME\nNOT QUALIFIED BLIND\nPAYOUT TABLES", notQualifyBlinds);
                     

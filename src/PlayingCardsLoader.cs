@@ -128,8 +128,8 @@ public class PlayingCardsLoader : MonoBehaviour, IReferenceProvider
         {
             // New dictionaries on every call, so reloading replaces the sprites instead of adding
             // duplicate keys.
-            twoColorCards = new();
-            fourColorCards = new();
+            this.twoColorCards = new();
+            this.fourColorCards = new();
 
             Sprite[] twoColorCards = Resources.LoadAll<Sprite>(twoColorCardPath);
             Sprite[] fourColorCards = Resources.LoadAll<Sprite>(fourColorCardPath);

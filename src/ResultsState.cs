@@ -641,7 +641,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 	/// </summary>
 	private IEnumerator ProcessPlayerWin(int playerIndex, string handText)
 	{
-		decimal handWin = betManager.WinHand(playerIndex, PlayerHands[playerIndex].HandNum, free: false);
+		decimal handWin = betManager.WinHand(playerIndex, PlayerHands[playerIndex].HandNum, updateUI: false);
 		decimal blindWin = gameSessionData.LastEngineState.BlindMultipliers[playerIndex];
 		WinType winType = WinTypeFromMultiplier(blindWin);
 

@@ -53,7 +53,7 @@ internal class RiverState : BaseBetState
             // the river; otherwise the card is placed at once.
             if (Singleton<LastGameOutcomeManager>.Instance.GameRoundComplete()
                 || Singleton<LastGameOutcomeManager>.Instance.LoadedRound <
-                LastGameOutcomeManager.BetRounds.RIVER)
+                BettingRounds.RiverBet)
             {
                 allBetStatesContext.CommunityCardsContainer.AssignSingleCard(
                     communityCards[i],

@@ -1,6 +1,5 @@
 using System.Collections;
 using BaseCode;
-using Sound;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TALNENIX.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -128,7 +127,7 @@ public class SettingPanelContent : MonoBehaviour
         }
         else if (url == "(misalin)")
         {
-            JSlibCaller.CallCashiermisaLinMessage();
+            JSlibCaller.CallCashier888BingoMessage();
         }
         else
         {
@@ -149,7 +148,7 @@ public class SettingPanelContent : MonoBehaviour
         }
         else if (url == "(misalin)")
         {
-            JSlibCaller.CallHomemisaLinMessage();
+            JSlibCaller.CallHome888BingoMessage();
         }
         else
         {

@@ -1,4 +1,3 @@
-using TALNENIX.Shared;
 using TMPro;
 using UnityEngine;
 

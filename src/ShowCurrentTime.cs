@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using JetBrains.Annotations;
 using TMPro;
-using UK_Regulations;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

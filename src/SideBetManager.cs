@@ -128,7 +128,7 @@ public class SideBetManager : MonoBehaviour, IReferenceProvider, IReferenceReque
                 {
                     // Doubling multiplies each saved slot, so a saved 5 is placed as 10; a failing
                     // slot is logged and the other slots still get placed.
-                    sideBet.SideBetLogic.ButtonBet(index: i, amount: is2X ? bets[i] * 2 : bets[i]);
+                    sideBet.SideBetLogic.ButtonBet(index: i, totalBet: is2X ? bets[i] * 2 : bets[i]);
                 }
                 catch (System.Exception ex)
                 {

@@ -34,12 +34,12 @@ public class SideBetsHistory : BuyInBetHistory, IReferenceRequest
 
         // Bets popped above the match are held here so they can be pushed back in their original
         // order.
-        var tempStack = new Stack<Bets.BetAction>();
+        var tempStack = new Stack<BetAction>();
         BetAction betActionToCancel = null;
 
         // Iterate the stack, looking for a BetAction with the matching BetType
         while (betsStack.Count > 0 && betActionToCancel == null) {
-            Bets.BetAction betAction = betsStack.Pop();
+            BetAction betAction = betsStack.Pop();
             if (betAction.BetType == betTypeToCancel) {
                 betActionToCancel = betAction;
                 // Found the item to cancel, keep the others in the same position in the stack
@@ -86,12 +86,12 @@ public class SideBetsHistory : BuyInBetHistory, IReferenceRequest
             return;
         }
 
-        var tempStack = new Stack<Bets.BetAction>();
+        var tempStack = new Stack<BetAction>();
         var betsToCancel = new List<BetAction>();
 
         // Iterate the stack, looking for a BetAction with the matching BetType
         while (betsStack.Count > 0) {
-            Bets.BetAction betAction = betsStack.Pop();
+            BetAction betAction = betsStack.Pop();
             if (betAction.BetType == betTypeToCancel) {
                 // Found the item to cancel, keep the others in the same position in the stack
                 betsToCancel.Add(betAction);

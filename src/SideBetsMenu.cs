@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using Game_Engine.SideBet;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -79,6 +78,7 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
         // Toggles are indexed by enum value, so their order in the array must match SideBetsId.
         foreach (SideBetsId sideBetID in System.Enum.GetValues(typeof(SideBetsId)))
         {
+            if (sideBetID == SideBetsId.None) continue;
             var toggle = toggles[(int)sideBetID];
             toggle.tag = "SideBetToggle";
             var text = toggle.GetComponentInChildren<LocalizedTextMeshPro>();
@@ -316,6 +316,7 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
         }
         foreach (SideBetsId id in System.Enum.GetValues(typeof(SideBetsId)))
         {
+            if (id == SideBetsId.None) continue;
             // Every side bet's UI is built and zeroed during reference resolution, so the tagged
             // holder must already exist in the scene.
             sideBetManager.GetSideBetSO(id).SideBetLogic.InitZero();
@@ -328,6 +329,7 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
     {
         foreach (SideBetsId id in System.Enum.GetValues(typeof(SideBetsId)))
         {
+            if (id == SideBetsId.None) continue;
             BaseSideBet sideBet = sideBetManager.GetSideBetSO(id).SideBetLogic;
             if (sideBet != null)
             {
@@ -341,6 +343,7 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
 
         foreach (SideBetsId id in System.Enum.GetValues(typeof(SideBetsId)))
         {
+            if (id == SideBetsId.None) continue;
             sideBetManager.GetSideBetSO(id).HideUI();
         }
     }

@@ -1,6 +1,4 @@
 using System.Linq;
-using Rensario.GamesEngine.Common;
-using Rensario.GamesEngine.Common.Interfaces;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

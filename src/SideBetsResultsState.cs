@@ -4,19 +4,13 @@ using System.Linq;
 using System;
 using TMPro;
 using UnityEngine.SceneManagement;
-using Rensario.GamesEngine.Common.Models.ErrorHandling;
-using Rensario.GamesEngine.Common.Utils.Requests.RestoreGameSession;
-using Rensario.GamesEngine.Common.Utils.SessionManagement;
 using UnityEngine;
 using static UnityEngine.EventSystems.EventTrigger;
 using UnityEngine.UI;
-using Assets.Scripts.Data_Containers.UX_Data;
 using Assets.Scripts.Data_Containers.Game_Engine_Data;
-using Assets.Animator;
 using Assets.Scripts.Side_Bets.All_side_bet_logic;
 using UnityEngine.UIElements;
 using Image = UnityEngine.UI.Image;
-using static SpriteManager;
 
 /// <summary>
 /// Plays the side-bet results phase: for each side bet response, shows every losing position
@@ -191,7 +185,7 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
             var sideBet = sideBetsManager.GetSideBetSO(id);
 
             //display dealer cards on top of seats
-            if (id == SideBetsId.Bet || id == SideBetsId.ThreeBet)
+            if (id == SideBetsId.TwoBet || id == SideBetsId.ThreeBet)
             {
                 foreach (CardContainer card in CommunityCardsContainer.cardsVisuals)
                 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using Rensario.GamesEngine.Common;
-using Rensario.GamesEngine.Common.Interfaces;
 using System;
 
 /// <summary>

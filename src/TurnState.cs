@@ -45,7 +45,7 @@ internal class TurnState : BaseBetState
             // the turn; otherwise the card is placed at once.
             if (Singleton<LastGameOutcomeManager>.Instance.GameRoundComplete()
                 || Singleton<LastGameOutcomeManager>.Instance.LoadedRound <
-                LastGameOutcomeManager.BetRounds.TURN)
+                BettingRounds.TurnBet)
             {
                 allBetStatesContext.CommunityCardsContainer.AssignSingleCard(
                     communityCards[i],

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Numerics;
 using BaseCode;
 using TMPro;
-using UK_Regulations;
 using UnityEngine;
 
 public class UIManager : MonoBehaviour, IReferenceRequest

@@ -6,6 +6,7 @@ using Dealer_Api_alvitra.Data;
 using Game_Engine;
 using UnityEngine;
 using UnityEngine.Events;
+using BaseCode;
 
 namespace Dealer.AdaptersUtils
 {

@@ -1,4 +1,3 @@
-using Assets.Scripts.Game_Flow_Scripts.State_machine.Buy_in_States;
 using BaseCode;
 using System.Collections.Generic;
 using System.Linq;

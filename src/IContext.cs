@@ -1,0 +1,6 @@
+/// <summary>
+/// A context that a context builder builds; no members.
+/// </summary>
+public interface IContext
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A graphic's fill; no members.
+/// </summary>
+public interface IFill
+{
+}

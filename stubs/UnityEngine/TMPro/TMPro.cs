@@ -1,0 +1,15 @@
+// Stand-in for the TextMeshPro package: a text is its string and style, nothing drawn.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_text = "";
+        public virtual string text { get => m_text; set => m_text = value; }
+        public float fontSize { get; set; } = 36f;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+}
