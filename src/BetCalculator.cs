@@ -91,11 +91,11 @@ public class BetCalculator : MonoBehaviour
     }
 
     /// <summary>
-    /// A win pays the play bet ×2 plus the staked buy-in ×2, and a push has no stake factor. With
-    /// play 10, buy-in 5 and stake 3, a win gives 50 and a push gives 20.
+    /// A win pays the play bet ×2 plus the staked buy-in ×2, and a push returns both. With
+    /// play 10, buy-in 5 and stake 3, a win gives 50 and a push gives 40.
     /// </summary>
     public decimal CalculateHandWin(int seatIndex) => BetPerHand[seatIndex] * 2 + (AnteAndBlindBets[seatIndex] * 2 * StakesScreen.CurStake);
-    public decimal CalculatePushWin(int seatIndex) => BetPerHand[seatIndex] + (AnteAndBlindBets[seatIndex] * 2);
+    public decimal CalculatePushWin(int seatIndex) => BetPerHand[seatIndex] + (AnteAndBlindBets[seatIndex] * 2 * StakesScreen.CurStake);
     /// <summary>
     /// This searches the scene, including inactive objects, on every call.
     /// </summary>

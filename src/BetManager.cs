@@ -543,9 +543,9 @@ public class BetManager : MonoBehaviour
     {
         decimal moneyWon = betCalculator.CalculateHandWin(index);
         // From hand number 5 up the ante earns the seat's blind multiplier at the current stake;
-        // below that only the stored ante is added, without stake.
+        // below that the blind is returned, also at the current stake.
         moneyWon += handNum >= 5 ? BetCalculator.GetMultiplierForBlind(index) * betCalculator.AnteAndBlindBets[index] *
-                                   StakesScreen.CurStake : betCalculator.AnteAndBlindBets[index];
+                                   StakesScreen.CurStake : betCalculator.AnteAndBlindBets[index] * StakesScreen.CurStake;
         totalWin += moneyWon;
         
         if (updateUI)

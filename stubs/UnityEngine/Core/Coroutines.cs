@@ -56,13 +56,20 @@ namespace UnityEngine
             c.wait = null;
             bool more;
             try { more = c.Routine.MoveNext(); }
-            catch (Exception e) { Debug.LogException(e); more = false; }
+            catch (Exception e) { Debug.LogException(e); Fail(c); return; }
             if (!more) { End(c, true); return; }
             var y = c.Routine.Current;
             if (y is WaitForSeconds w) c.waitUntil = Time.time + w.seconds;
             if (y is IEnumerator e2 && !(y is CustomYieldInstruction)) y = Start(c.owner, e2);
             if (y is Coroutine inner && !inner.done) inner.waiters.Add(c);
             c.wait = y ?? nextFrame;
+        }
+
+        // An exception ends the coroutine and the ones that wait on it, which never resume.
+        static void Fail(Coroutine c)
+        {
+            End(c, false);
+            foreach (var w in c.waiters) Fail(w);
         }
 
         static void End(Coroutine c, bool resumeWaiters)

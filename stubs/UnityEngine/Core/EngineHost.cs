@@ -45,6 +45,7 @@ namespace UnityEngine
             SynchronizationContext.SetSynchronizationContext(context);
             work.Clear();
             doomed.Clear();
+            SceneManager.Reset();
             foreach (var root in ddol.roots.ToArray()) DestroyNow(root);
             LoadNow(buildIndex, LoadSceneMode.Single);
         }

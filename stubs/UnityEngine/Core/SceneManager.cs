@@ -10,6 +10,7 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
 
+        internal static void Reset() { sceneLoaded = null; sceneUnloaded = null; }
         internal static void Loaded(SceneData s, LoadSceneMode mode) => sceneLoaded?.Invoke(new Scene(s), mode);
         internal static void Unloaded(SceneData s) => sceneUnloaded?.Invoke(new Scene(s));
 

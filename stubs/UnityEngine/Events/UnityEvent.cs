@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
@@ -19,7 +20,9 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [SerializeField] List<PersistentCall> persistentCalls = new List<PersistentCall>();
-        readonly List<Delegate> listeners = new List<Delegate>();
+        // Run-time listeners live outside the event, so that Instantiate does not copy them (as in the engine).
+        static readonly ConditionalWeakTable<UnityEventBase, List<Delegate>> runtime = new ConditionalWeakTable<UnityEventBase, List<Delegate>>();
+        List<Delegate> listeners => runtime.GetValue(this, _ => new List<Delegate>());
 
         public int GetPersistentEventCount() => persistentCalls.Count;
         public void AddPersistentListener(Delegate call) => persistentCalls.Add(new PersistentCall { call = call });

@@ -145,6 +145,7 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1, 1);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
         public static Color grey => gray;
+        public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
         public static void RGBToHSV(Color c, out float H, out float S, out float V)
         {
             float max = MathF.Max(c.r, MathF.Max(c.g, c.b)), min = MathF.Min(c.r, MathF.Min(c.g, c.b)), d = max - min;

@@ -13,9 +13,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public class ParameterOverride<T> : ParameterOverride
     {
         public T value;
-        public ParameterOverride() { }
-        public ParameterOverride(T value) { this.value = value; }
-        public static implicit operator T(ParameterOverride<T> prop) => prop.value;
     }
 
     [Serializable] public sealed class FloatParameter : ParameterOverride<float> { }
@@ -32,7 +29,6 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public FloatParameter focusDistance = new FloatParameter { value = 10f };
         public FloatParameter aperture = new FloatParameter { value = 5.6f };
-        public FloatParameter focalLength = new FloatParameter { value = 50f };
     }
 
     public sealed class PostProcessProfile : ScriptableObject
@@ -60,6 +56,5 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public PostProcessProfile profile;
         public float weight = 1f;
-        public bool isGlobal;
     }
 }

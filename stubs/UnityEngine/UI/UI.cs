@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
@@ -156,6 +157,7 @@ namespace UnityEngine.UI
         }
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
@@ -180,6 +182,7 @@ namespace UnityEngine.UI
         }
     }
 
+    [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
@@ -189,5 +192,6 @@ namespace UnityEngine.UI
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
     }
 
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour { }
 }
