@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public class Commands
 {
     public const int FramesPerCommand = 3;
-    const string Usage = "commands: click <object> | toggle <object> on|off | slide <object> <value> | wait <seconds> | show | send <object> <method> [value] | quit";
+    const string Usage = "commands: click <object> | toggle <object> on|off | slide <object> <value> | wait <seconds> | show | send <object> <method> [value] | screen <width> <height> | quit";
 
     readonly TextWriter output;
 
@@ -39,6 +39,7 @@ public class Commands
                 case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); return;
                 case "show": Show(); return;
                 case "send": { GameObject go = Find(words[1]); action = () => go.SendMessage(words[2], words.Length > 3 ? words[3] : null); break; }
+                case "screen": { int w = int.Parse(words[1], CultureInfo.InvariantCulture), h = int.Parse(words[2], CultureInfo.InvariantCulture); action = () => { Screen.width = w; Screen.height = h; }; break; }
                 case "quit": Quit = true; return;
                 default: output.WriteLine(Usage); return;
             }
@@ -132,10 +133,12 @@ public class Commands
     static bool Usable(Selectable selectable) => selectable.isActiveAndEnabled && selectable.interactable;
 
     /// <summary>
-    /// The active texts, buttons, toggles and sliders, each with its object's path.
+    /// The screen and time scale, then the active texts, buttons, toggles, sliders, card faces, playing
+    /// sounds and screen canvases, each with its object's path.
     /// </summary>
     public void Show()
     {
+        output.WriteLine($"screen {Screen.width}x{Screen.height}, time scale {Time.timeScale.ToString("0.###", CultureInfo.InvariantCulture)}");
         foreach (Component c in UnityEngine.Object.FindObjectsByType<Component>(FindObjectsSortMode.InstanceID))
         {
             string path = PathOf(c.gameObject);
@@ -152,6 +155,17 @@ public class Commands
                     break;
                 case Slider slider when slider.enabled:
                     output.WriteLine($"slider {path}: {slider.value.ToString("0.###", CultureInfo.InvariantCulture)}");
+                    break;
+                case Image card when card.enabled && card.sprite != null && card.CompareTag("DemoCard"):
+                    output.WriteLine($"card   {path}: {card.sprite.name}");
+                    break;
+                case AudioSource audio when audio.isPlaying:
+                    float db = 0;
+                    audio.outputAudioMixerGroup?.audioMixer.GetFloat("MasterVolume", out db);
+                    output.WriteLine($"sound  {path}: {audio.clip.name} playing, {audio.outputAudioMixerGroup?.audioMixer.name} at {db.ToString("0.#", CultureInfo.InvariantCulture)} dB");
+                    break;
+                case Canvas canvas when canvas.transform is RectTransform rect && (rect.GetComponent<CanvasScaler>() != null || rect.parent?.GetComponent<CanvasScaler>() != null):
+                    output.WriteLine($"canvas {path}: {rect.rect.width.ToString("0", CultureInfo.InvariantCulture)}x{rect.rect.height.ToString("0", CultureInfo.InvariantCulture)}, rotated {rect.localEulerAngles.z.ToString("0", CultureInfo.InvariantCulture)}");
                     break;
             }
         }

@@ -22,7 +22,7 @@ public static partial class GameScene
 
     static readonly Sprite CardBack = new Sprite { name = "CardBack" };
 
-    static GameObject cardSlot, miniCard, sideBetsStandIn;
+    static GameObject cardSlot, miniCard;
 
     /// <summary>
     /// Side bets (GameScene.SideBets.cs): SideBetManager, SideBetsMenu, SideBetsResultsState and the
@@ -44,7 +44,6 @@ public static partial class GameScene
         Add<Canvas>(tableObject);
         Transform table = tableObject.transform;
         if (cardSlot == null) cardSlot = CardSlot(EngineHost.CreatePrefab("CardSlot"));
-        GameObject cardPrefab = cardSlot;
 
         Transform managers = Make("Managers", table).transform;
         BetManager betManager = Add<BetManager>(Make("BetManager", managers));
@@ -65,10 +64,10 @@ public static partial class GameScene
         CardsContainer community = Container(Make("CommunityCards", table), null);
         for (int i = 0; i < 9; i++)
         {
-            Object.Instantiate(cardPrefab, community.playerPositionsContainer).name = "card" + (i + 1) + "Pos";
+            Object.Instantiate(cardSlot, community.playerPositionsContainer).name = "card" + (i + 1) + "Pos";
         }
         CardsContainer dealer = Container(Make("DealerCards", table), null);
-        CardsCountController dealerCount = Counted(Add<DealerCardsInstantiator>(dealer.playerPositionsContainer.gameObject).Set("cardPrefab", cardPrefab));
+        CardsCountController dealerCount = Counted(Add<DealerCardsInstantiator>(dealer.playerPositionsContainer.gameObject).Set("cardPrefab", cardSlot));
 
         MainGameBetPanel betPanel = BuildBetPanel(table, betManager);
         Add<AllBetStatesContext>(Make("AllBetStatesContext", managers))
@@ -80,7 +79,7 @@ public static partial class GameScene
         Transform anteSpots = Make("AnteSpots", table).transform;
         Transform seats = Make("Seats", table).transform;
         Add<AllSeatsContext>(seats.gameObject);
-        for (int i = 0; i < 4; i++) BuildSeat(seats, anteSpots, i, cardPrefab, betManager);
+        for (int i = 0; i < 4; i++) BuildSeat(seats, anteSpots, i, cardSlot, betManager);
 
         GameObject arrow = Make("SeatsArrow", table);
         Add<RectTransform>(arrow);
@@ -131,8 +130,8 @@ public static partial class GameScene
         BuildStates(managers, table, community, dealer);
 
         BuildSideBets(table);
-        if (table.GetComponentInChildren<SideBetManager>(true) == null) SideBetsStandIn();
         BuildSettings(table);
+        BuildWalkthroughAndDealer(table);
     }
 
     /// <summary>
@@ -251,6 +250,8 @@ public static partial class GameScene
             .Set("selectedCoinSizeTextColor", Color.yellow)
             .Set("chipScrollStakeText", Label("ChipStakeText", screen.transform, ""))
             .Set("coinSizeStakeText", Label("CoinSizeText", screen.transform, ""));
+        // The stake is chosen during the buy-in only.
+        Add<EnableOnStateEnter>(screen).statesToShowOn = new List<PlayerStateType> { PlayerStateType.BUY_IN };
     }
 
     /// <summary>
@@ -344,20 +345,6 @@ public static partial class GameScene
         panel.superWin = Label(name + "SuperWin", go.transform, "SUPER WIN", false).gameObject;
         panel.megaWin = Label(name + "MegaWin", go.transform, "MEGA WIN", false).gameObject;
         return panel;
-    }
-
-    /// <summary>
-    /// Until GameScene.SideBets.cs builds the side bets: the two objects the main game reads
-    /// (StakesScreen's SideBetManager, the factory's SideBetsResultsState), kept outside the scene
-    /// so the reference holder does not resolve them.
-    /// </summary>
-    static void SideBetsStandIn()
-    {
-        if (sideBetsStandIn != null) return;
-        sideBetsStandIn = Make("SideBetsStandIn");
-        Object.DontDestroyOnLoad(sideBetsStandIn);
-        Add<SideBetManager>(Make("SideBetManager", sideBetsStandIn.transform, active: false)).Set("sideBets", new SideBetSO[0]);
-        State("SideBetsResultsState", sideBetsStandIn.transform);
     }
 
     static TextMeshProUGUI Label(string name, Transform parent, string text, bool active = true)

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 using static Wiring;
 
@@ -30,7 +32,12 @@ public static class InitScene
         string currencies = Path.Combine(EngineHost.ResourcesPath, "Currencies.json");
         Add<LanguageManager>(Make("LanguageManager", cross))
             .Set("currencyCodeSymbolJson", new TextAsset(File.ReadAllText(currencies)) { name = "Currencies" });
+        foreach (JProperty locale in JObject.Parse(File.ReadAllText(Path.Combine(EngineHost.ResourcesPath, "Locales.json"))).Properties())
+        {
+            LocalizationSettings.AddLocale(locale.Name, (string)locale.Value["name"], locale.Value["strings"].ToObject<Dictionary<string, string>>());
+        }
         Add<JavascriptHook>(Make("JavascriptHook", cross));
+        Add<ResolutionChangeDetector>(Make("ResolutionChangeDetector", cross));
         AudioMixer music = new AudioMixer { name = "GameMusic" }, sounds = new AudioMixer { name = "GameSounds" };
         AudioMixerGroup musicGroup = new AudioMixerGroup { name = "Master", audioMixer = music }, soundsGroup = new AudioMixerGroup { name = "Master", audioMixer = sounds };
         Add<AudioManager>(Make("AudioManager"))

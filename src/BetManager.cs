@@ -251,16 +251,17 @@ public class BetManager : MonoBehaviour
     private void OnInitializeUnfishedGame(object sender, EngineStateData args)
     {
         betsQueue       = args.BetsQueue;
-        timesBuilt      = args.CurrentRound;
 
         for (int i = 0; i < args.BuyInPerSeat.Length; i++)
         {
             if (args.BuyInPerSeat[i] != decimal.Zero)
             {
-                // Doubled to match the scale antes are placed on elsewhere.
-                PlaceAnte(i, 2*args.BuyInPerSeat[i]);
+                // The seat's ante as sent in the buy-in; PlaceAnte records it doubled with its blind.
+                PlaceAnte(i, args.BuyInPerSeat[i]);
             }
         }
+        // Set after the antes: PlaceAnte refuses antes once a round is built.
+        timesBuilt      = args.CurrentRound;
 
         for (int i = 0; i < args.BetPerHand.Length; i++)
         {
@@ -564,8 +565,8 @@ public class BetManager : MonoBehaviour
 
     public void PushHand(int index)
     {
-        uiUpdater.PushHand(index);
         totalWin += betCalculator.CalculatePushWin(index);
+        uiUpdater.PushHand(index);
     }
 
     public void StopBetting()

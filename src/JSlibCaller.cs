@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 using System.Runtime.InteropServices;
 using UnityEngine;
 
@@ -52,7 +53,7 @@ public class JSlibCaller : Singleton<JSlibCaller>
     [DllImport("__Internal", EntryPoint = "QuitGame")]
     private static extern void QuitGame(string gameCode, string gameLanguage);
     [DllImport("__Internal", EntryPoint = "TicketReceived")]
-    private static extern void TicketReceived(object response);
+    private static extern void TicketReceived(string response);
 
     private static GameSessionData gameSessionData;
     /// <summary>
@@ -156,7 +157,7 @@ public class JSlibCaller : Singleton<JSlibCaller>
     }
     public static void CallTicketReceived(PlaceBetResponse response)
     {
-        TryLaunchingEvent(() => TicketReceived(response));
+        TryLaunchingEvent(() => TicketReceived(JsonConvert.SerializeObject(response)));
     }
     public static void CallGoBack(string urlTarget)
     {

@@ -45,7 +45,7 @@ public class SettingPanelContent : MonoBehaviour
         AddListenersToToggles();
         
         // home toggle
-        if (!string.IsNullOrEmpty(ConnectionManager.Instance.HomeUrl))
+        if (string.IsNullOrEmpty(ConnectionManager.Instance.HomeUrl))
         {
             homeButton.interactable = false;
         }
@@ -55,7 +55,7 @@ public class SettingPanelContent : MonoBehaviour
         }
 
         // cashier toggle
-        if (!string.IsNullOrEmpty(ConnectionManager.Instance.CashierUrl))
+        if (string.IsNullOrEmpty(ConnectionManager.Instance.CashierUrl))
         {
             cashierButton.interactable = false;
         }
@@ -65,7 +65,7 @@ public class SettingPanelContent : MonoBehaviour
         }
 
         // history toggle
-        if (!string.IsNullOrEmpty(gameSessionData.LoadGameData.InGameHistoryUrl))
+        if (string.IsNullOrEmpty(gameSessionData.LoadGameData.InGameHistoryUrl))
         {
             historyButton.interactable = false;
         }

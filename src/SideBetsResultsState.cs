@@ -256,7 +256,7 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
                     if (!isWin)
                     {
                         //This is so some seat bets that are displayed in the same time as the indicator will not cover the indicator and confuse but only last bet
-                        FindFirstObjectByType<SeatsArrow>().Disable();
+                        FindFirstObjectByType<SeatsArrow>()?.Disable();
                         lossIndices.Add(j);
                         // isWin is always false in this branch, so this reads WinData.Cards.
                         currentCardsAndGlows = GetCurrentCardsAndGlows(isWin ? SideBetsResponses[i].WinData[index].WinningsCards : SideBetsResponses[i].WinData[index].Cards, isWin);
@@ -320,7 +320,7 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
                     if (isWin)
                     {
                         //This is so some seat bets that are displayed in the same time as the indicator will not cover the indicator and confuse but only last bet
-                        FindFirstObjectByType<SeatsArrow>().Enable();
+                        FindFirstObjectByType<SeatsArrow>(FindObjectsInactive.Include).Enable();
 
                         var winSeatSideBet = sideBet.SideBetLogic as MultipleSeatSideBet;
                         if (winSeatSideBet != null && winSeatSideBet.ShouldPairToSeats)
@@ -403,7 +403,7 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
         dealerCanvas.sortingOrder = DEALER_DEFAULT_LAYER;
 
         FindFirstObjectByType<AllSeatsContext>().ShowAllButtons();
-        FindFirstObjectByType<SeatsArrow>().Enable();
+        FindFirstObjectByType<SeatsArrow>(FindObjectsInactive.Include).Enable();
 
         HideOrShowObjectsOnResolve(false);
     }

@@ -99,7 +99,7 @@ public class SoundAgent : MonoBehaviour, IReferenceProvider, IReferenceRequest
 
     /// <summary>
     /// Shows or hides the audio settings group and, when shown, restores the saved mute state
-    /// without firing the toggle's listener.
+    /// without firing the toggle's listener; when hidden (no sound allowed), keeps every sound muted.
     /// </summary>
     public void AllowAuioSettings(bool allow)
     {
@@ -115,6 +115,8 @@ public class SoundAgent : MonoBehaviour, IReferenceProvider, IReferenceRequest
             _volumeToggleTag?.target.onValueChanged.AddListener(ChangeVolumeState);
             ChangeVolumeState(isVolumeToggleOn);
         }
+        else
+            Singleton<AudioManager>.Instance.MuteAllSounds();
     }
 
     public void ChangeVolumeState(bool toggleValue)

@@ -82,8 +82,9 @@ public class UIManager : MonoBehaviour, IReferenceRequest
 
     void ChangeBalance(decimal balance)
     {
-        balanceAmountText.text = NumberLocalizationHelper.FormatNumberWithCurrencyCodeAndLocale(balance);
-        // Every balance shown is also forwarded through JSlibCaller.
+        if (!gameSessionData.LoadGameData.DontShowBalance)
+            balanceAmountText.text = NumberLocalizationHelper.FormatNumberWithCurrencyCodeAndLocale(balance);
+        // Every balance, shown or hidden, is also forwarded through JSlibCaller.
         JSlibCaller.CallBalanceUpdated(balance);
     }
     

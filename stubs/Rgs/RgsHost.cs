@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
@@ -37,8 +38,9 @@ namespace Rgs
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             X509Certificate2 certificate = Certificate();
             builder.WebHost.ConfigureKestrel(kestrel => kestrel.Listen(IPAddress.Loopback, settings.Port, listen => listen.UseHttps(certificate)));
-            WebApplication app = builder.Build();
             RgsServer server = new RgsServer(settings);
+            builder.Services.AddSingleton(server);
+            WebApplication app = builder.Build();
             foreach (string endpoint in Endpoints)
             {
                 app.MapPost("/Client/" + endpoint, (RequestDelegate)(context => Answer(context, server, endpoint)));

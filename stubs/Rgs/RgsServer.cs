@@ -1,6 +1,7 @@
 // Stand-in for the remote game server (RGS): sessions and the answers to the client's five calls.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Data_Containers.Game_Engine_Data;
 using BaseCode;
 using Game_Engine;
@@ -24,6 +25,7 @@ namespace Rgs
         public int Round;
         public string EngineState;
         public PlaceBetResponse LastAnswer;
+        public readonly List<string> Calls = new List<string>();
     }
 
     /// <summary>
@@ -47,6 +49,8 @@ namespace Rgs
         {
             lock (sessions)
             {
+                RgsSession session = Session(JsonConvert.DeserializeObject<ClientBaseRequest>(body).ClientToken);
+                session.Calls.Add(endpoint);
                 switch (endpoint)
                 {
                     case "LoadGame":
@@ -56,13 +60,23 @@ namespace Rgs
                     case "EndGame":
                         return EndGame(JsonConvert.DeserializeObject<ClientEndGameRequest>(body));
                 }
-                RgsSession session = Session(JsonConvert.DeserializeObject<ClientBaseRequest>(body).ClientToken);
                 if (endpoint == "Notify" && session.LastAnswer != null)
                 {
                     session.LastAnswer.Status = Status(session);
                     return JsonConvert.SerializeObject(session.LastAnswer);
                 }
                 return JsonConvert.SerializeObject(new BaseResponse { Status = Status(session) });
+            }
+        }
+
+        /// <summary>
+        /// The session of a launch token, or null before its first call.
+        /// </summary>
+        public RgsSession Find(string token)
+        {
+            lock (sessions)
+            {
+                return sessions.TryGetValue(token, out RgsSession session) ? session : null;
             }
         }
 
@@ -76,11 +90,26 @@ namespace Rgs
         }
 
         /// <summary>
-        /// The one place every answer's status comes from (error answers are to be added here).
+        /// The one place every answer's status comes from: the balance, and the error answers the settings ask for.
         /// </summary>
         private StatusDataObject Status(RgsSession session)
         {
-            return new StatusDataObject { Balance = session.Balance };
+            StatusDataObject status = new StatusDataObject { Balance = session.Balance };
+            string endpoint = session.Calls.LastOrDefault();
+            // A balance report below the smallest buy-in (one chip and its blind at the smallest stake) is insufficient.
+            if ((endpoint == "LoadGame" || endpoint == "GetBalance") && session.Balance < 2 * Settings.Stakes.Min())
+            {
+                status.ErrType = ErrorType.Error;
+                status.ErrCode = ErrorCode.InsufficientBalance;
+                status.ErrMessage = "Insufficient balance";
+            }
+            if (endpoint != null && Settings.Next.Remove(endpoint, out string kind))
+            {
+                status.ErrType = kind == "Error" ? ErrorType.Error : kind == "Retry" ? ErrorType.Retry : status.ErrType;
+                status.ErrMessage = kind == "NoBalance" ? status.ErrMessage : Settings.ErrorMessage;
+                status.Balance = kind == "NoBalance" ? null : status.Balance;
+            }
+            return status;
         }
 
         private bool RoundOpen(RgsSession session)
@@ -111,6 +140,7 @@ namespace Rgs
                 LastGameOutcome = RoundOpen(session) ? JsonConvert.SerializeObject(session.LastAnswer) : null,
                 Status = Status(session)
             };
+            if (Settings.LoadGame != null) JsonConvert.PopulateObject(Settings.LoadGame, answer);
             return JsonConvert.SerializeObject(answer);
         }
 

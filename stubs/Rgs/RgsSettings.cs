@@ -18,7 +18,11 @@ namespace Rgs
         public List<decimal> Stakes = new List<decimal> { 0.1m, 0.5m, 1, 2, 5, 10 };
         public decimal DefaultStake = 1;
         public string Payouts = Path.Combine(AppContext.BaseDirectory, "SideBetPayouts.json");
-        // Error answers (next answer Error/Retry, low balance) are to be added here.
+        /// <summary>LoadGame answer fields as JSON, set over the answer (regulation, hidden balance or stake, page URLs).</summary>
+        public string LoadGame;
+        /// <summary>Error answers: the next answer of each endpoint named, once: Error, Retry or NoBalance (no balance in it).</summary>
+        public Dictionary<string, string> Next = new Dictionary<string, string>();
+        public string ErrorMessage = "The game server refused the request";
 
         public static RgsSettings From(IConfiguration config)
         {
@@ -29,6 +33,9 @@ namespace Rgs
             if (config["stakes"] != null) settings.Stakes = config["stakes"].Split(',').Select(s => decimal.Parse(s, inv)).ToList();
             if (config["default-stake"] != null) settings.DefaultStake = decimal.Parse(config["default-stake"], inv);
             if (config["payouts"] != null) settings.Payouts = config["payouts"];
+            settings.LoadGame = config["load-game"];
+            if (config["next"] != null) settings.Next = config["next"].Split(',').Select(p => p.Split('=')).ToDictionary(p => p[0], p => p[1]);
+            if (config["error-message"] != null) settings.ErrorMessage = config["error-message"];
             return settings;
         }
 
@@ -36,7 +43,8 @@ namespace Rgs
         {
             CultureInfo inv = CultureInfo.InvariantCulture;
             return string.Format(inv, "--port {0} --balance {1} --stakes {2} --default-stake {3} --payouts {4}",
-                Port, Balance, string.Join(",", Stakes.Select(s => s.ToString(inv))), DefaultStake, Payouts);
+                Port, Balance, string.Join(",", Stakes.Select(s => s.ToString(inv))), DefaultStake, Payouts) + (LoadGame == null ? "" : " --load-game " + LoadGame)
+                + (Next.Count == 0 ? "" : " --next " + string.Join(",", Next.Select(n => n.Key + "=" + n.Value)) + " --error-message " + ErrorMessage);
         }
     }
 }

@@ -19,7 +19,10 @@ static const char *dec(Decimal d, char *out)
 }
 
 static const char *s(const char *v) { return v ? v : "null"; }
-#define SAY(...) do { printf("[page] " __VA_ARGS__); printf("\n"); fflush(stdout); } while (0)
+/* A host may also take each line (the tests do): SetPageListener(callback). */
+static void (*listener)(const char *line);
+void SetPageListener(void (*callback)(const char *line)) { listener = callback; }
+#define SAY(...) do { char line[4096]; snprintf(line, sizeof line, "[page] " __VA_ARGS__); puts(line); fflush(stdout); if (listener) listener(line); } while (0)
 
 void OnAppFrameReady(const char *gameCode, const char *lang) { SAY("OnAppFrameReady(%s, %s)", s(gameCode), s(lang)); }
 void GameDataLoaded(const char *gameCode, const char *lang) { SAY("GameDataLoaded(%s, %s)", s(gameCode), s(lang)); }
@@ -38,4 +41,4 @@ void RoundStarted(const char *gameCode, const char *lang, Decimal balanceBefore)
 void BalanceUpdated(const char *gameCode, const char *lang, Decimal amount) { char b[48]; SAY("BalanceUpdated(%s, %s, %s)", s(gameCode), s(lang), dec(amount, b)); }
 void ClickCashier(const char *gameCode, const char *lang, const char *reason, const char *target) { SAY("ClickCashier(%s, %s, %s, %s)", s(gameCode), s(lang), s(reason), s(target)); }
 void QuitGame(const char *gameCode, const char *lang) { SAY("QuitGame(%s, %s)", s(gameCode), s(lang)); }
-void TicketReceived(void *response) { SAY("TicketReceived(%s)", response ? "object" : "null"); }
+void TicketReceived(const char *response) { SAY("TicketReceived(%s)", s(response)); }

@@ -190,6 +190,15 @@ namespace UnityEngine.UI
         public ScaleMode uiScaleMode { get; set; }
         public ScreenMatchMode screenMatchMode { get; set; }
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
+
+        /// <summary>A root canvas's size follows the screen's: its pixels over the scale factor (a match of 0 for MatchWidthOrHeight).</summary>
+        protected virtual void Update()
+        {
+            float w = Screen.width / referenceResolution.x, h = Screen.height / referenceResolution.y;
+            float scale = uiScaleMode != ScaleMode.ScaleWithScreenSize ? 1f
+                : screenMatchMode == ScreenMatchMode.Expand ? Mathf.Min(w, h) : screenMatchMode == ScreenMatchMode.Shrink ? Mathf.Max(w, h) : w;
+            if (transform is RectTransform rect && rect.parent == null) rect.sizeDelta = new Vector2(Screen.width / scale, Screen.height / scale);
+        }
     }
 
     [RequireComponent(typeof(RectTransform))]
