@@ -134,7 +134,7 @@ public class Commands
 
     /// <summary>
     /// The screen and time scale, then the active texts, buttons, toggles, sliders, card faces, playing
-    /// sounds and screen canvases, each with its object's path.
+    /// sounds, animators (number parameters, last trigger) and screen canvases, each with its object's path.
     /// </summary>
     public void Show()
     {
@@ -163,6 +163,10 @@ public class Commands
                     float db = 0;
                     audio.outputAudioMixerGroup?.audioMixer.GetFloat("MasterVolume", out db);
                     output.WriteLine($"sound  {path}: {audio.clip.name} playing, {audio.outputAudioMixerGroup?.audioMixer.name} at {db.ToString("0.#", CultureInfo.InvariantCulture)} dB");
+                    break;
+                case Animator animator when animator.enabled && animator.triggers.Count > 0:
+                    string numbers = string.Concat(animator.integers.Select(p => $"{p.Key}={p.Value}, ").Concat(animator.floats.Select(p => $"{p.Key}={p.Value.ToString("0.###", CultureInfo.InvariantCulture)}, ")));
+                    output.WriteLine($"anim   {path}: {numbers}last trigger {animator.triggers.Last()}");
                     break;
                 case Canvas canvas when canvas.transform is RectTransform rect && (rect.GetComponent<CanvasScaler>() != null || rect.parent?.GetComponent<CanvasScaler>() != null):
                     output.WriteLine($"canvas {path}: {rect.rect.width.ToString("0", CultureInfo.InvariantCulture)}x{rect.rect.height.ToString("0", CultureInfo.InvariantCulture)}, rotated {rect.localEulerAngles.z.ToString("0", CultureInfo.InvariantCulture)}");

@@ -1,4 +1,5 @@
-using TMPro;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static Wiring;
@@ -47,11 +48,13 @@ public static partial class GameScene
             .Set("homeButton", GroupToggle("HomeButton", panel.transform, null, "Home"))
             .Set("cashierButton", GroupToggle("CashierButton", panel.transform, null, "Cashier"))
             .Set("historyButton", GroupToggle("HistoryButton", panel.transform, null, "History"))
-            .Set("contentHolders", new System.Collections.Generic.List<GameObject> { settings, speed })
-            .Set("toggles", new System.Collections.Generic.List<Toggle> { settingsTab, speedTab })
+            .Set("contentHolders", new List<GameObject> { settings, speed })
+            .Set("toggles", new List<Toggle> { settingsTab, speedTab })
             .Set("pageTitle", Label("PageTitle", panel.transform, "SETTINGS"))
             .Set("saveChangesButton", TextButton("SaveChangesButton", panel.transform, "Save", () => panel.SetActive(false)).gameObject);
-        foreach (Toggle toggle in panel.GetComponentsInChildren<Toggle>(true)) Add<GenericClickSoundToggle>(toggle.gameObject);
+        // Every button and toggle of the table clicks.
+        foreach (Button button in table.GetComponentsInChildren<Button>(true)) Add<GenericClickSoundButton>(button.gameObject);
+        foreach (Toggle toggle in table.GetComponentsInChildren<Toggle>(true).Concat(panel.GetComponentsInChildren<Toggle>(true))) Add<GenericClickSoundToggle>(toggle.gameObject);
 
         // The settings page: a sound menu and a display menu.
         GameObject sound = Make("Sound", settings.transform);
@@ -73,6 +76,8 @@ public static partial class GameScene
         Add<StrengthMeterSettingsToggle>(meter.gameObject).Set("_toggle", meter);
         GameObject fullScreen = Make("FullScreenSetting", display.transform);
         Toggle fullScreenToggle = Switch("FullScreenToggle", fullScreen.transform);
+        // The page starts windowed; the controller only follows changes.
+        fullScreenToggle.isOn = false;
         FullScreenController controller = Add<FullScreenController>(Make("FullScreenController", managers))
             .Set("fullScreenToggle", fullScreenToggle)
             .Set("settingsToggleContainer", fullScreen);
@@ -84,10 +89,10 @@ public static partial class GameScene
         Toggle twoMini = GroupToggle("TwoColourMiniCards", minis.transform, minis, "2 colours");
         Toggle fourMini = GroupToggle("FourColourMiniCards", minis.transform, minis, "4 colours");
         twoMini.interactable = fourMini.interactable = false;
+        // Both start off (the saved style is the deck toggles'), so either can be chosen after a reload.
         ToggleGroup style = Add<ToggleGroup>(Make("CardStyle", settingsCanvas.transform));
-        Toggle twoStyle = GroupToggle("TwoColourStyle", style.transform, style, "2 colours");
-        twoStyle.isOn = true;
-        Add<CardsColorToggle>(twoStyle.gameObject).Set("deckToggle", deck.TwoColorToggle).Set("miniToggle", twoMini);
+        style.allowSwitchOff = true;
+        Add<CardsColorToggle>(GroupToggle("TwoColourStyle", style.transform, style, "2 colours").gameObject).Set("deckToggle", deck.TwoColorToggle).Set("miniToggle", twoMini);
         Add<CardsColorToggle>(GroupToggle("FourColourStyle", style.transform, style, "4 colours").gameObject).Set("deckToggle", deck.FourColorToggle).Set("miniToggle", fourMini);
 
         // Game speed: one slider per group of states; the time fastener gives the buy-in its normal speed.

@@ -38,6 +38,7 @@ public static partial class GameScene
     /// </summary>
     static SideBetSO[] sideBetAssets;
     static Dictionary<string, SideBetPayoutSO> paytables;
+    static GameObject payoutRow, sideBetMiniCard, paytablePanel, paytablesHeading, qualifyingHand;
 
     class PaytableData
     {
@@ -52,6 +53,9 @@ public static partial class GameScene
         CardsContainer community = table.Find("CommunityCards").GetComponent<CardsContainer>();
         SideBetsHistory history = Add<SideBetsHistory>(Make("SideBetsHistory", managers));
         SideBetManager manager = Add<SideBetManager>(Make("SideBetManager", managers)).Set("sideBets", sideBetAssets);
+        Transform autoBet = table.Find("BuyInControls/AutoBetButtons");
+        autoBet.Find("RepeatButton").GetComponent<Button>().onClick.AddListener(() => manager.PlaceBetsFromHistory(false));
+        autoBet.Find("DoubleButton").GetComponent<Button>().onClick.AddListener(() => manager.PlaceBetsFromHistory(true));
 
         GameObject cellGlows = Make("CommunityCardsGlow", table);
         Add<CommunityCardsGlow>(cellGlows).Set("glows", Enumerable.Range(0, 9).Select(k => Glow("CellGlow" + k, cellGlows.transform)).ToArray());
@@ -72,7 +76,7 @@ public static partial class GameScene
             .Set("communityCards", community.GetComponent<Canvas>() ?? Add<Canvas>(community.gameObject))
             .Set("overlay", Add<Canvas>(Make("SideBetsOverlay", banner)))
             .Set("toggles", toggles)
-            .Set("payoutHolderPrefab", PayoutRowPrefab())
+            .Set("payoutHolderPrefab", payoutRow)
             .Set("betDescription", LocalizedText("SideBetDescription", menuObject.transform, ""))
             .Set("betTitle", LocalizedText("SideBetHeadline", menuObject.transform, ""))
             .Set("payoutTitle", LocalizedText("SideBetPayoutTitle", payouts.transform, ""))
@@ -81,8 +85,10 @@ public static partial class GameScene
             .Set("toggleGroup", group);
         Button betAll = LocalizedButton("SideBetsBetAllButton", banner, manager.BetAll);
         Button clear = TextButton("ClearSideBetsButton", banner, "Clear side bets", history.ClearAllSideBets);
-        TextButton("BetAllSideBetsButton", banner, "Bet all side bets", manager.BetAllSideBets);
-        TextButton("UndoSideBetButton", banner, "Undo side bet", () => history.CancelBetAction(false));
+        GameObject buyInButtons = Make("SideBetsBuyInButtons", banner);
+        Add<EnableOnStateEnter>(buyInButtons).statesToShowOn = new List<PlayerStateType> { PlayerStateType.BUY_IN };
+        TextButton("BetAllSideBetsButton", buyInButtons.transform, "Bet all side bets", manager.BetAllSideBets);
+        TextButton("UndoSideBetButton", buyInButtons.transform, "Undo side bet", () => history.CancelBetAction(false));
         Add<SideBetsUIManager>(ui)
             .Set("closeButton", close.gameObject)
             .Set("openButton", open.gameObject)
@@ -107,6 +113,17 @@ public static partial class GameScene
     static void LoadSideBetAssets()
     {
         if (sideBetAssets != null) return;
+        payoutRow = PayoutRowPrefab();
+        sideBetMiniCard = EngineHost.CreatePrefab("SideBetMiniCard");
+        Add<RectTransform>(sideBetMiniCard);
+        Add<Image>(sideBetMiniCard);
+        paytablePanel = EngineHost.CreatePrefab("PaytablePanel");
+        Add<settingsPayOut>(paytablePanel).Title = PrefabText("PaytableTitle", paytablePanel.transform);
+        paytablePanel.GetComponent<settingsPayOut>().holder = Make("PaytableRows", paytablePanel.transform);
+        paytablesHeading = PrefabText("PaytablesHeading", null).gameObject;
+        qualifyingHand = EngineHost.CreatePrefab("QualifyingHand");
+        PrefabText("QualifyingHandName", qualifyingHand.transform);
+        Add<MiniHandCardsDisplayer>(Make("QualifyingHandCards", qualifyingHand.transform)).Set("cardPrefab", sideBetMiniCard);
         string json = File.ReadAllText(Path.Combine(EngineHost.ResourcesPath, "SideBetPayouts.json"));
         paytables = JsonConvert.DeserializeObject<Dictionary<string, PaytableData>>(json).ToDictionary(p => p.Key, p =>
         {
@@ -231,14 +248,6 @@ public static partial class GameScene
         return row;
     }
 
-    static GameObject MiniCardPrefab()
-    {
-        GameObject card = EngineHost.CreatePrefab("SideBetMiniCard");
-        Add<RectTransform>(card);
-        Add<Image>(card);
-        return card;
-    }
-
     /// <summary>
     /// SideBetsResultsState, its panels and the chip laser.
     /// </summary>
@@ -275,7 +284,7 @@ public static partial class GameScene
             .Set("bigWinSystem", Add<ParticleSystem>(Make("BigWinParticles", mega.transform)))
             .Set("superWinSystem", Add<ParticleSystem>(Make("SuperWinParticles", mega.transform)))
             .Set("megaWinSystem", Add<ParticleSystem>(Make("MegaWinParticles", mega.transform)))
-            .Set("cardsDisplayer", Add<MiniHandCardsDisplayer>(Make("MegaWinCards", mega.transform)).Set("cardPrefab", MiniCardPrefab()))
+            .Set("cardsDisplayer", Add<MiniHandCardsDisplayer>(Make("MegaWinCards", mega.transform)).Set("cardPrefab", sideBetMiniCard))
             .Set("animator", Add<Animator>(mega))
             .Set("shinyLines", Add<BlindScreenShinyLines>(shiny));
 
@@ -311,13 +320,10 @@ public static partial class GameScene
         Transform paytablesRoot = Make("Paytables", table).transform;
         GameObject popup = Make("PayoutTablesPopup", paytablesRoot, active: false);
         PayoutPopupScreen screen = Add<PayoutPopupScreen>(popup);
-        GameObject sideBetTable = EngineHost.CreatePrefab("PaytablePanel");
-        Add<settingsPayOut>(sideBetTable).Title = PrefabText("PaytableTitle", sideBetTable.transform);
-        sideBetTable.GetComponent<settingsPayOut>().holder = Make("PaytableRows", sideBetTable.transform);
         Add<PayoutInstantiator>(popup)
-            .Set("sideBetPayoutTable", sideBetTable)
-            .Set("payoutHolderPrefab", PayoutRowPrefab())
-            .Set("payoutTitlePrefab", PrefabText("PaytablesHeading", null).gameObject)
+            .Set("sideBetPayoutTable", paytablePanel)
+            .Set("payoutHolderPrefab", payoutRow)
+            .Set("payoutTitlePrefab", paytablesHeading)
             .Set("content", Make("PayoutTablesContent", popup.transform).transform)
             .Set("qualifyBlinds", new List<SideBetPayoutSO> { paytables["BlindQualified"] })
             .Set("notQualifyBlinds", new List<SideBetPayoutSO> { paytables["BlindNotQualified"] });
@@ -326,11 +332,8 @@ public static partial class GameScene
 
         GameObject qualifying = Make("QualifyingHandsPopup", paytablesRoot, active: false);
         PopUpController controller = Add<PopUpController>(qualifying);
-        GameObject hand = EngineHost.CreatePrefab("QualifyingHand");
-        PrefabText("QualifyingHandName", hand.transform);
-        Add<MiniHandCardsDisplayer>(Make("QualifyingHandCards", hand.transform)).Set("cardPrefab", MiniCardPrefab());
         Add<DealerQualifingHandsDisplayer>(Make("DealerQualifyingHands", qualifying.transform))
-            .Set("handPrefab", hand)
+            .Set("handPrefab", qualifyingHand)
             .Set("qualifingHands", QualifyingHand("Dealer qualifies with a pair or better", (2, 'H'), (2, 'S')));
         TextButton("QualifyingHandsButton", paytablesRoot, "Dealer qualifies", controller.Open);
         TextButton("QualifyingHandsCloseButton", qualifying.transform, "Close", controller.Close);

@@ -97,7 +97,7 @@ public static partial class GameScene
         adapter.OnEmoutionGeted = new UnityEvent<int>();
         adapter.Rendtexture = new RenderTexture { name = "DealerRender" };
         adapter.dealerSceneImg = Add<RawImage>(Make("DealerView", dealerObject.transform));
-        adapter.enableLog = true;
+        adapter.enableLog = false;
         DealerSignalFinder finder = Add<DealerSignalFinder>(dealerObject);
         finder.onFirstcardDeal = new UnityEvent();
         finder.startTimer = new UnityEvent();

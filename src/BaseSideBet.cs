@@ -67,7 +67,10 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
         decimal totalBet = betManager.CurrentBet;
         // Chips are drawn with the stake as it stands before Bet records the new amount.
         betContainers[index].MoveAndCreateBetChips(totalBet, SideBets[index], bettingUIUpdater.playerChipsPos);
+        decimal placed = SideBets[index];
         Bet(totalBet, index);
+        // Bet refuses an amount over the limit or after the buy-in; a refused one is neither totalled nor undone.
+        if (SideBets[index] == placed) return;
         betManager.AddSideBetToTotal(totalBet);
         AddBetToHistory(totalBet,index);
     }
@@ -77,7 +80,9 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
         decimal totalWager = totalBet;
         
         betContainers[index].MoveAndCreateBetChips(totalWager, SideBets[index], bettingUIUpdater.playerChipsPos);
+        decimal placed = SideBets[index];
         Bet(totalWager, index);
+        if (SideBets[index] == placed) return;
         betManager.AddSideBetToTotal(totalWager);
         AddBetToHistory(totalWager,index);
     }

@@ -262,6 +262,8 @@ public class BetManager : MonoBehaviour
         }
         // Set after the antes: PlaceAnte refuses antes once a round is built.
         timesBuilt      = args.CurrentRound;
+        // Before the bets: activating a seat shows its bet as zero.
+        uiUpdater.OnUnfishedGameInitialized(args);
 
         for (int i = 0; i < args.BetPerHand.Length; i++)
         {
@@ -271,7 +273,6 @@ public class BetManager : MonoBehaviour
             }
         }
 
-        uiUpdater.OnUnfishedGameInitialized(args);
         betCalculator.InitializeUnfinishedGame(args);
     }
 

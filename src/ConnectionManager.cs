@@ -518,7 +518,9 @@ public class ConnectionManager : Singleton<ConnectionManager>
             PlayerTokenId = gameSessionData.LoadGameData.PlayerTokenId,
         };
         
-        return await SendRequestAsync<PlaceBetResponse>(url, body);
+        // Sent from a pool thread: ErrorHandler blocks the main thread on this task, where the
+        // request's awaits would otherwise continue.
+        return await Task.Run(() => SendRequestAsync<PlaceBetResponse>(url, body)).ConfigureAwait(false);
     }
 
     #endregion

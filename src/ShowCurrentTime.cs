@@ -32,7 +32,7 @@ public class ShowCurrentTime : MonoBehaviour
         var launchGameData = gameSessionData.LaunchGameData;
         var loadGameData = gameSessionData.LoadGameData;
         // Any one of the three sources marking the session as UK is enough to show the clock.
-        if ((launchGameData.RegulationType == regulationType.UK || loadGameData.UkRegulations || loadGameData.RegulationSettings?.RegulationId == regulationType.UK))
+        if ((launchGameData.RegulationType == regulationType.UK || loadGameData.UkRegulations || loadGameData.RegulationSettings.RegulationId == regulationType.UK))
             ShowClock();
         else
             DisableClock();

@@ -52,6 +52,8 @@ public class SideBetManager : MonoBehaviour, IReferenceProvider, IReferenceReque
                     // logic's SideBets array throws.
                     tempSideBet.SideBetLogic.SideBets[i] = sidebet.Bets[i];
                 }
+                // Counted in the table's total bet again, as when they were placed.
+                FindFirstObjectByType<BetManager>().AddSideBetToTotal(sidebet.Bets.Sum());
             }
         }
     }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Web;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Rgs;
@@ -52,8 +54,25 @@ public class PlayerSession
         Console.SetOut(output);
         SetPageListener(pageListener);
         Commands = new Commands(Console.Out);
-        Program.Boot($"https://localhost/index.html?{(query == "" ? "" : query + "&")}token={Token}&rgsurl={Uri.EscapeDataString(RgsHost.Url(app))}&currencycode=USD&lang=en");
+        // A page load: the number format that the last one cached goes.
+        typeof(NumberLocalizationHelper).GetProperty("LocalFormat", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        // A key given twice joins its values: the defaults go in only for keys the query lacks.
+        string[] keys = HttpUtility.ParseQueryString(query).AllKeys;
+        string defaults = string.Concat(new[] { "token=" + Token, "rgsurl=" + Uri.EscapeDataString(RgsHost.Url(app)), "currencycode=USD", "lang=en" }
+            .Where(d => !keys.Contains(d.Split('=')[0], StringComparer.OrdinalIgnoreCase)).Select(d => "&" + d));
+        Program.Boot("https://localhost/index.html?" + (query + defaults).TrimStart('&'));
+        FreshPage();
         Commands.Frames(Commands.FramesPerCommand);
+    }
+
+    /// <summary>
+    /// After the last page's scenes are gone, a page load starts the scripts afresh: no last round, no stake chosen yet, 4 cards in hand.
+    /// </summary>
+    static void FreshPage()
+    {
+        BetManager.LastRoundBetData = null;
+        foreach (string field in new[] { "_curStake", "lastGameStake" }) typeof(StakesScreen).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1m);
+        typeof(CardsCountController).GetProperty(nameof(CardsCountController.CardsCount)).SetValue(null, 4);
     }
 
     public string Output => output.ToString();

@@ -137,7 +137,8 @@ namespace Rgs
                 GameName = request.GameCode,
                 GameCode = request.GameCode,
                 RegulationSettings = new RegulationSettings { RegulationId = regulationType.Com },
-                LastGameOutcome = RoundOpen(session) ? JsonConvert.SerializeObject(session.LastAnswer) : null,
+                LastGameOutcome = RoundOpen(session) && !Settings.Replay ? JsonConvert.SerializeObject(session.LastAnswer) : null,
+                ReplayOutcome = RoundOpen(session) && Settings.Replay ? JsonConvert.SerializeObject(session.LastAnswer) : null,
                 Status = Status(session)
             };
             if (Settings.LoadGame != null) JsonConvert.PopulateObject(Settings.LoadGame, answer);

@@ -23,6 +23,8 @@ namespace Rgs
         /// <summary>Error answers: the next answer of each endpoint named, once: Error, Retry or NoBalance (no balance in it).</summary>
         public Dictionary<string, string> Next = new Dictionary<string, string>();
         public string ErrorMessage = "The game server refused the request";
+        /// <summary>An open round comes back in LoadGame as ReplayOutcome (after a disconnection) instead of LastGameOutcome.</summary>
+        public bool Replay;
 
         public static RgsSettings From(IConfiguration config)
         {
@@ -36,6 +38,7 @@ namespace Rgs
             settings.LoadGame = config["load-game"];
             if (config["next"] != null) settings.Next = config["next"].Split(',').Select(p => p.Split('=')).ToDictionary(p => p[0], p => p[1]);
             if (config["error-message"] != null) settings.ErrorMessage = config["error-message"];
+            settings.Replay = config["replay"] == "true";
             return settings;
         }
 
@@ -44,7 +47,7 @@ namespace Rgs
             CultureInfo inv = CultureInfo.InvariantCulture;
             return string.Format(inv, "--port {0} --balance {1} --stakes {2} --default-stake {3} --payouts {4}",
                 Port, Balance, string.Join(",", Stakes.Select(s => s.ToString(inv))), DefaultStake, Payouts) + (LoadGame == null ? "" : " --load-game " + LoadGame)
-                + (Next.Count == 0 ? "" : " --next " + string.Join(",", Next.Select(n => n.Key + "=" + n.Value)) + " --error-message " + ErrorMessage);
+                + (Next.Count == 0 ? "" : " --next " + string.Join(",", Next.Select(n => n.Key + "=" + n.Value)) + " --error-message " + ErrorMessage) + (Replay ? " --replay true" : "");
         }
     }
 }
