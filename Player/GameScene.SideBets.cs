@@ -289,12 +289,8 @@ public static partial class GameScene
             .Set("shinyLines", Add<BlindScreenShinyLines>(shiny));
 
         GameObject laser = Make("SideBetsChipLaser", results);
-        ParticleSystem particles = Add<ParticleSystem>(Make("SideBetChipParticles", laser.transform));
-        ParticleSystem.MainModule main = particles.main;
-        main.loop = false;
-        main.duration = 1f;
         Add<SideBetsChipLaser>(laser)
-            .Set("laser", Add<ChipLaser>(laser).Set("system", particles))
+            .Set("laser", Laser(laser, "SideBetChipParticles"))
             .Set("target", table.Find("Chips/PlayerChipsPos"));
 
         GameObject dealer = table.Find("DealerCards").gameObject;

@@ -113,12 +113,8 @@ public static partial class GameScene
             .Set("checkBtn", betPanel.transform.Find("CheckButton").gameObject)
             .Set("foldBtn", betPanel.transform.Find("FoldButton").gameObject);
         GameObject laser = Make("DealerChipLaser", table);
-        ParticleSystem particles = Add<ParticleSystem>(Make("ChipParticles", laser.transform));
-        ParticleSystem.MainModule main = particles.main;
-        main.loop = false;
-        main.duration = 1f;
         Add<DealerChipLaser>(laser)
-            .Set("laser", Add<ChipLaser>(laser).Set("system", particles))
+            .Set("laser", Laser(laser, "ChipParticles"))
             .Set("target", playerChips);
 
         GameObject colours = Make("CardsColorToggles", table);
@@ -383,5 +379,17 @@ public static partial class GameScene
         Toggle toggle = Add<Toggle>(go);
         toggle.group = group;
         return toggle;
+    }
+
+    /// <summary>
+    /// A chip laser on the holder, whose particles play once.
+    /// </summary>
+    static ChipLaser Laser(GameObject holder, string particlesName)
+    {
+        ParticleSystem particles = Add<ParticleSystem>(Make(particlesName, holder.transform));
+        ParticleSystem.MainModule main = particles.main;
+        main.loop = false;
+        main.duration = 1f;
+        return Add<ChipLaser>(holder).Set("system", particles);
     }
 }
