@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Sockets;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Settings;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 

@@ -16,7 +16,7 @@ namespace MarksAssets.FullscreenWebGL
         public static bool isFullscreenSupported() => true;
         public static bool isFullscreen() => fullscreen;
         public static void subscribeToFullscreenchangedEvent() => subscribed = true;
-        public static void requestFullscreen(Action<status> callback, navigationUI navigationUI = navigationUI.auto) => Change(true, callback);
+        public static void requestFullscreen(Action<status> callback, navigationUI navigationUI) => Change(true, callback);
         public static void exitFullscreen(Action<status> callback) => Change(false, callback);
 
         static void Change(bool on, Action<status> callback)

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Data_Containers.Game_Engine_Data;
 using BaseCode;
 using Game_Engine;
 using Newtonsoft.Json;

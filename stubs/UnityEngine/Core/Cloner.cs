@@ -13,7 +13,7 @@ namespace UnityEngine
         static readonly object keep = new object();
         static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, (Vector3 position, Quaternion rotation)? at)
+        internal static Object Clone(Object original, Transform parent, (Vector3 position, Quaternion rotation)? at)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             if (!(original is GameObject) && !(original is Component))
@@ -33,7 +33,7 @@ namespace UnityEngine
                 foreach (var pair in map.ToList())
                     if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, c.GetType(), map);
                 root.name = source.name + "(Clone)";
-                if (parent != null) root.tr.SetParent(parent, worldSpace);
+                if (parent != null) root.tr.SetParent(parent, false);
                 if (at != null) root.tr.SetPositionAndRotation(at.Value.position, at.Value.rotation);
             }
             finally { EngineHost.suppress--; }

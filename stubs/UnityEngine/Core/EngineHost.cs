@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly SceneData ddol = new SceneData(-1, "DontDestroyOnLoad") { isLoaded = true };
         static readonly SceneData prefabs = new SceneData(-1, "Prefabs");
         static readonly List<Func<bool>> work = new List<Func<bool>>();
-        static readonly List<(Object obj, float at)> doomed = new List<(Object, float)>();
+        static readonly List<Object> doomed = new List<Object>();
         static MainThreadContext context;
         static int inFlight, screenWidth = -1, screenHeight = -1;
         internal static readonly List<SceneData> loaded = new List<SceneData>();
@@ -29,7 +29,6 @@ namespace UnityEngine
         internal static void RequestEnded() => Interlocked.Decrement(ref inFlight);
 
         public static void RegisterScene(int buildIndex, string name, Action builder) => builders[buildIndex] = (name, builder);
-        internal static int IndexOf(string name) => builders.Where(b => b.Value.name == name).Select(b => b.Key).DefaultIfEmpty(-1).First();
 
         public static GameObject CreatePrefab(string name)
         {
@@ -73,12 +72,11 @@ namespace UnityEngine
             screenWidth = Screen.width;
             screenHeight = Screen.height;
             Coroutines.StepAll();
-            for (int round = 0; round < 10; round++)
+            for (int round = 0; round < 10 && doomed.Count > 0; round++)
             {
-                var due = doomed.Where(d => d.at <= Time.time).ToList();
-                if (due.Count == 0) break;
-                doomed.RemoveAll(due.Contains);
-                foreach (var d in due) DestroyNow(d.obj);
+                var due = doomed.ToList();
+                doomed.Clear();
+                foreach (var d in due) DestroyNow(d);
             }
             context.Pump();
         }
@@ -140,7 +138,6 @@ namespace UnityEngine
             s.isLoaded = false;
             loaded.Remove(s);
             if (active == s) active = loaded.FirstOrDefault();
-            SceneManager.Unloaded(s);
         }
 
         internal static IEnumerable<GameObject> LoadedObjects()
@@ -195,7 +192,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, float t) => doomed.Add((obj, Time.time + t));
+        internal static void ScheduleDestroy(Object obj) => doomed.Add(obj);
 
         internal static void DestroyNow(Object obj)
         {

@@ -15,7 +15,6 @@ namespace UnityEngine
         bool active = true;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
         public GameObject(string name)
         {
             this.name = name;
@@ -55,7 +54,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<Type> Required(Type type) => type.GetCustomAttributes<RequireComponent>(true)
-            .SelectMany(a => new[] { a.m_Type0, a.m_Type1, a.m_Type2 }).Where(t => t != null).Distinct();
+            .Select(a => a.m_Type0).Distinct();
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
@@ -81,28 +80,13 @@ namespace UnityEngine
             list.AddRange(g.components.OfType<T>());
             foreach (var child in g.tr.children) Collect(child.go, includeInactive, list);
         }
-        public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            for (var t = tr; t != null; t = t.parentTr)
-                if ((includeInactive || t.go.activeInHierarchy) && t.go.GetComponent<T>() is T found && found != null) return found;
-            return default;
-        }
 
         public bool CompareTag(string tag) => this.tag == tag;
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             EngineHost.LoadedObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        public static GameObject Find(string name)
-        {
-            if (!name.Contains("/")) return EngineHost.LoadedObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-            var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-            return EngineHost.LoadedObjects().Where(g => g.tr.parentTr == null && g.name == parts[0])
-                .Select(g => g.tr.Find(parts[1])?.gameObject).FirstOrDefault(g => g != null && g.activeInHierarchy);
-        }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
         public void SendMessage(string methodName, object value)
         {
             bool received = false;

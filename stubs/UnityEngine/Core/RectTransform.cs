@@ -36,16 +36,5 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMax
-        {
-            get => new Vector2(anchoredPosition.x + sizeDelta.x * (1 - pivot.x), anchoredPosition.y + sizeDelta.y * (1 - pivot.y));
-            set
-            {
-                var o = offsetMax;
-                float dx = value.x - o.x, dy = value.y - o.y;
-                sizeDelta = new Vector2(sizeDelta.x + dx, sizeDelta.y + dy);
-                anchoredPosition = new Vector2(anchoredPosition.x + dx * pivot.x, anchoredPosition.y + dy * pivot.y);
-            }
-        }
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for the engine's Scene handle.
-using System.Linq;
-
 namespace UnityEngine.SceneManagement
 {
     public struct Scene
@@ -12,8 +10,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => data?.buildIndex ?? -1;
         public string name => data?.name;
         public bool isLoaded => data != null && data.isLoaded;
-        public int rootCount => data?.roots.Count ?? 0;
-        public bool IsValid() => data != null;
         public GameObject[] GetRootGameObjects() => data?.roots.ToArray() ?? new GameObject[0];
 
         public static bool operator ==(Scene lhs, Scene rhs) => lhs.handle == rhs.handle;

@@ -24,7 +24,6 @@ namespace UnityEngine.Events
         static readonly ConditionalWeakTable<UnityEventBase, List<Delegate>> runtime = new ConditionalWeakTable<UnityEventBase, List<Delegate>>();
         List<Delegate> listeners => runtime.GetValue(this, _ => new List<Delegate>());
 
-        public int GetPersistentEventCount() => persistentCalls.Count;
         public void AddPersistentListener(Delegate call) => persistentCalls.Add(new PersistentCall { call = call });
         public void AddPersistentListener<TArg>(UnityAction<TArg> call, TArg argument) =>
             persistentCalls.Add(new PersistentCall { call = call, argument = argument, hasArgument = true });
@@ -60,13 +59,5 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) => Fire(arg0);
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) => Fire(arg0, arg1);
     }
 }

@@ -11,11 +11,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 {
     public struct AsyncOperationHandle<TObject>
     {
-        readonly TObject result;
-        public AsyncOperationHandle(TObject result) { this.result = result; }
         public bool IsDone => true;
-        public TObject Result => result;
-        public event Action<AsyncOperationHandle<TObject>> Completed { add => value(this); remove { } }
     }
 }
 
@@ -117,7 +113,7 @@ namespace UnityEngine.Localization.Settings
         static Locale selected;
         public static LocalizedStringDatabase StringDatabase { get; } = new LocalizedStringDatabase();
         public static LocalesProvider AvailableLocales { get; } = new LocalesProvider();
-        public static AsyncOperationHandle<object> InitializationOperation => new AsyncOperationHandle<object>(null);
+        public static AsyncOperationHandle<object> InitializationOperation => default;
         public static event Action<Locale> SelectedLocaleChanged;
 
         static LocalizationSettings() => AddLocale("en", "English", new Dictionary<string, string>());
@@ -174,7 +170,6 @@ namespace UnityEngine.Localization.Components
 
         public void SetTable(string tableReference) => m_StringReference.TableReference = tableReference;
         public void SetEntry(string entryName) => m_StringReference.TableEntryReference = entryName;
-        public void RefreshString() => m_StringReference.RefreshString();
 
         protected virtual void UpdateString(string value) => m_UpdateString.Invoke(value);
         protected virtual void OnEnable() => m_StringReference.StringChanged += UpdateString;

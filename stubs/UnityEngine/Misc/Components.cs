@@ -109,24 +109,9 @@ namespace UnityEngine
     {
         float a = 1f;
         public float alpha { get => a; set => a = Mathf.Clamp01(value); }
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-        public bool ignoreParentGroups { get; set; }
     }
 
-    public sealed class Camera : Behaviour
-    {
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (var c in FindObjectsByType<Camera>(FindObjectsSortMode.InstanceID))
-                    if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
-    }
+    public sealed class Camera : Behaviour { }
 
     public class Renderer : Component
     {
@@ -135,7 +120,6 @@ namespace UnityEngine
 
     public sealed class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
@@ -150,6 +134,5 @@ namespace UnityEngine
         }
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) =>
             rect.rect.Contains(rect.InverseTransformPoint(screenPoint));
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) => RectangleContainsScreenPoint(rect, screenPoint);
     }
 }

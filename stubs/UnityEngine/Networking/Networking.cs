@@ -31,11 +31,7 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-        internal void Done() => Finish();
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
@@ -61,7 +57,6 @@ namespace UnityEngine.Networking
         public Result result { get; private set; } = Result.InProgress;
         public long responseCode { get; private set; }
         public string error { get; private set; }
-        public bool isDone => operation != null && operation.isDone;
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
 
@@ -77,7 +72,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its result cannot change.");
-            operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            operation = new UnityWebRequestAsyncOperation();
             var message = new HttpRequestMessage(new HttpMethod(method), url);
             if (uploadHandler?.data != null) message.Content = new ByteArrayContent(uploadHandler.data);
             message.Headers.ExpectContinue = useHttpContinue;
@@ -92,7 +87,7 @@ namespace UnityEngine.Networking
             EngineHost.RequestStarted();
             Task.Run(() => Send(message)).ContinueWith(_ =>
             {
-                if (context != null) context.Post(s => operation.Done(), null); else operation.Done();
+                if (context != null) context.Post(s => operation.Finish(), null); else operation.Finish();
                 EngineHost.RequestEnded();
             });
             return operation;

@@ -4,13 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering.PostProcessing
 {
-    public abstract class ParameterOverride
-    {
-        public bool overrideState;
-    }
-
     [Serializable]
-    public class ParameterOverride<T> : ParameterOverride
+    public class ParameterOverride<T>
     {
         public T value;
     }
@@ -20,15 +15,11 @@ namespace UnityEngine.Rendering.PostProcessing
     public abstract class PostProcessEffectSettings : ScriptableObject
     {
         public bool active = true;
-        public BoolParameter enabled = new BoolParameter { value = true };
     }
-
-    [Serializable] public sealed class BoolParameter : ParameterOverride<bool> { }
 
     public sealed class DepthOfField : PostProcessEffectSettings
     {
         public FloatParameter focusDistance = new FloatParameter { value = 10f };
-        public FloatParameter aperture = new FloatParameter { value = 5.6f };
     }
 
     public sealed class PostProcessProfile : ScriptableObject
@@ -55,6 +46,5 @@ namespace UnityEngine.Rendering.PostProcessing
     public sealed class PostProcessVolume : MonoBehaviour
     {
         public PostProcessProfile profile;
-        public float weight = 1f;
     }
 }

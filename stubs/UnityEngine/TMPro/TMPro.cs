@@ -1,4 +1,4 @@
-// Stand-in for the TextMeshPro package: a text is its string and style, nothing drawn.
+// Stand-in for the TextMeshPro package: a text is its string, nothing drawn.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,7 +8,6 @@ namespace TMPro
     {
         [SerializeField] protected string m_text = "";
         public virtual string text { get => m_text; set => m_text = value; }
-        public float fontSize { get; set; } = 36f;
     }
 
     public class TextMeshProUGUI : TMP_Text { }

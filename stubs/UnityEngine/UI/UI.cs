@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -22,13 +21,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1f;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Type type { get; set; }
-        public bool preserveAspect { get; set; }
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public float alphaHitTestMinimumThreshold { get; set; }
     }
 
@@ -43,46 +37,24 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
         public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
-
-        /// <summary>Its own flag and every CanvasGroup above it (up to one that ignores its parents).</summary>
-        public virtual bool IsInteractable()
-        {
-            if (!m_Interactable) return false;
-            for (var t = transform; t != null; t = t.parent)
-                foreach (var g in t.GetComponents<CanvasGroup>())
-                {
-                    if (g.enabled && !g.interactable) return false;
-                    if (g.enabled && g.ignoreParentGroups) return true;
-                }
-            return true;
-        }
 
         protected override void Awake() { if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>(); }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
-
-        /// <summary>A click: invokes onClick when the button is active and interactable.</summary>
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
-        }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] ToggleGroup m_Group;
         [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public Graphic graphic;
 
         public bool isOn { get => m_IsOn; set => Set(value, true); }
         public void SetIsOnWithoutNotify(bool value) => Set(value, false);
@@ -112,13 +84,6 @@ namespace UnityEngine.UI
 
         protected override void OnEnable() => SetToggleGroup(m_Group, false);
         protected override void OnDisable() => SetToggleGroup(null, false);
-
-        /// <summary>A click: flips isOn when the toggle is active and interactable.</summary>
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
-            if (IsActive() && IsInteractable()) isOn = !isOn;
-        }
     }
 
     public class ToggleGroup : UIBehaviour
@@ -162,20 +127,16 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
-        [SerializeField] bool m_WholeNumbers;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
-        public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
-        public void SetValueWithoutNotify(float input) => Set(input, false);
+        public float value { get => m_Value; set => Set(value, true); }
 
         void Set(float input, bool sendCallback)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
             if (sendCallback) m_OnValueChanged.Invoke(v);
