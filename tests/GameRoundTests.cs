@@ -139,4 +139,28 @@ public class GameRoundTests
         Assert.True(s.Until(() => PlaceBets(s) == 10), s.Output);
         Assert.Equal(new[] { 20m, 0m, 20m, 0m }, ServerState(s).BuyInPerSeat);
     }
+
+    /// <summary>
+    /// The seed deals the dealer no pair with 3 cards in hand: the banner shows, no seat loses, and
+    /// the win shown is the server's credit.
+    /// </summary>
+    [Fact]
+    public void ADealerWhoDoesNotQualifyShowsItsBannerAndNoSeatLoses()
+    {
+        PlayerSession s = new PlayerSession("cheatcode=14896").Play();
+        s.Run("click FewerCardsButton", "click CardsCountDoneButton", "click Seat0Ante", "click Seat1Ante", "click ApproveButton");
+        for (int round = 1; round <= 4; round++)
+        {
+            Act(s, 0, "BetButton");
+            Act(s, 1, "BetButton");
+        }
+        Assert.True(s.Until(() => s.Active("DealerNotQualifiedResult"), 30), s.Output);
+        Assert.True(s.Until(() => s.ServerSession.Calls.Contains("EndGame"), 60), s.Output);
+        EngineStateData end = ServerState(s);
+        Assert.False(end.IsDealerQualified);
+        Assert.Equal(0, end.SeatsWinState[0]);
+        Assert.DoesNotContain(1, end.SeatsWinState);
+        Assert.Equal(s.ServerSession.RoundWin.ToString("$#,0.##", System.Globalization.CultureInfo.InvariantCulture), s.Text("TotalWinText"));
+        Assert.Equal(1000m - 2 * 5 * 2 - 8 * 5 + s.ServerSession.RoundWin, s.ServerSession.Balance);
+    }
 }
