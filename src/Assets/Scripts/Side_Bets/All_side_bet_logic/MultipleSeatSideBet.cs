@@ -137,17 +137,13 @@ namespace Assets.Scripts.Side_Bets.All_side_bet_logic
 
                 if (IsBetActive(i))
                 {
-                    indexes.Add(i);
                     var betAmount = betManager.CurrentBet;
                     betContainers[i].MoveAndCreateBetChips(betAmount, SideBets[i], bettingUIUpdater.playerChipsPos);
                     decimal placed = SideBets[i];
                     Bet(betAmount, i);
                     // Bet refuses an amount over the limit or after the buy-in; a refused one is neither totalled nor undone.
-                    if (SideBets[i] == placed)
-                    {
-                        indexes.Remove(i);
-                        continue;
-                    }
+                    if (SideBets[i] == placed) continue;
+                    indexes.Add(i);
                     betManager.AddSideBetToTotal(betAmount);
                 }
             }
