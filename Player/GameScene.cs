@@ -56,6 +56,7 @@ public static partial class GameScene
         Add<StakeLoader>(Make("StakeLoader", managers));
         Add<PlayerHandsTextDisplay>(Make("PlayerHandsTextDisplay", managers));
         Add<BlurController>(Make("BlurController", managers));
+        Add<GameHistory>(Make("GameHistory", managers));
         PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
         profile.AddSettings<DepthOfField>();
         Add<PostProcessVolume>(Make("PostProcessVolume", managers)).profile = profile;
@@ -238,6 +239,8 @@ public static partial class GameScene
     {
         GameObject screen = Make("Stakes", table);
         ToggleGroup group = Add<ToggleGroup>(screen);
+        // StakesScreen switches a refused stake's toggle off.
+        group.allowSwitchOff = true;
         List<Toggle> toggles = StakeValues
             .Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture))
             .Select(v => GroupToggle("Stake" + v, screen.transform, group, v)).ToList();

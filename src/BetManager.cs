@@ -197,7 +197,7 @@ public class BetManager : MonoBehaviour
         // placed.
         decimal totalCost = CurrentBet * 4 + betCalculator.BuyInSum;
 
-        if (!ValidateAnteSeatBet(totalCost))
+        if (!ValidateAnteSeatBet(totalCost * StakesScreen.CurStake))
         {
             Debug.Log("Couldn't place bet. over limits: " + (totalCost * 2));
             return;

@@ -71,6 +71,27 @@ public class GameRoundTests
     }
 
     [Fact]
+    public void AStakeAtWhichTheBuyInWouldPassTheTotalLimitIsRefusedAndTheStakeStays()
+    {
+        PlayerSession s = new PlayerSession().Play();
+        s.Run("click CardsCountDoneButton");
+        for (int i = 0; i < 7; i++) s.Run("click BuyAllButton");
+        s.Run("toggle Stake10 on");
+        Assert.Equal("MAXIMUM TOTAL BET: 2500", s.Text("NotificationPanel/Message"));
+        Assert.Equal(1m, StakesScreen.CurStake);
+        Assert.Equal(new[] { true, false }, new[] { "Stake1", "Stake10" }.Select(t => s.Find(t).GetComponent<Toggle>().isOn));
+    }
+
+    [Fact]
+    public void BuyingAllSeatsPastTheAnteLimitAtTheStakeIsRefusedWhole()
+    {
+        PlayerSession s = new PlayerSession().Play();
+        s.Run("click CardsCountDoneButton", "toggle Stake10 on", "click BuyAllButton", "click BuyAllButton", "click BuyAllButton");
+        Assert.Equal("MAXIMUM ANTE BET: 500", s.Text("NotificationPanel/Message"));
+        Assert.All(Enumerable.Range(0, 4), i => Assert.Equal("ANTE: $100", Ante(s, i)));
+    }
+
+    [Fact]
     public void CardsInHandGoFromThreeToSevenAndTheBuyInOfAllSeatsDealsThatMany()
     {
         PlayerSession s = new PlayerSession().Play();
