@@ -84,9 +84,9 @@ public static partial class GameScene
             .Set("payoutsHolder", Make("SideBetPayoutRows", payouts.transform).transform)
             .Set("toggleGroup", group);
         Button betAll = LocalizedButton("SideBetsBetAllButton", banner, manager.BetAll);
-        Button clear = TextButton("ClearSideBetsButton", banner, "Clear side bets", history.ClearAllSideBets);
         GameObject buyInButtons = Make("SideBetsBuyInButtons", banner);
         Add<EnableOnStateEnter>(buyInButtons).statesToShowOn = new List<PlayerStateType> { PlayerStateType.BUY_IN };
+        Button clear = TextButton("ClearSideBetsButton", buyInButtons.transform, "Clear side bets", history.ClearAllSideBets);
         TextButton("BetAllSideBetsButton", buyInButtons.transform, "Bet all side bets", manager.BetAllSideBets);
         TextButton("UndoSideBetButton", buyInButtons.transform, "Undo side bet", () => history.CancelBetAction(false));
         Add<SideBetsUIManager>(ui)

@@ -71,7 +71,7 @@ public class CardsContainer : MonoBehaviour
             playerCardsPositions.Add(t);
             cardsVisuals.Add(t.GetComponent<CardContainer>());
             // First throws if a slot has no child Image tagged DemoCard.
-            playerCards.Add(t.GetComponentsInChildren<Image>().Where(a => a.CompareTag("DemoCard")).First());
+            playerCards.Add(t.GetComponentsInChildren<Image>(true).Where(a => a.CompareTag("DemoCard")).First());
         }
     }
 

@@ -75,6 +75,26 @@ public class SideBetTests
         Assert.Equal("BET: $0", s.Text("TwoBetSeat1BetText").Trim());
     }
 
+    [Fact]
+    public void SideBetsCannotBeClearedAfterTheDeal()
+    {
+        PlayerSession s = new PlayerSession().Play();
+        s.Run("click CardsCountDoneButton", "click Seat0Ante", "click SideBetsOpenButton", "wait 2");
+        Place(s, "NineCardComboBetToggle", "NineCardComboButton", "SideBetsCloseButton", "ApproveButton");
+        s.Run("wait 3", "click SideBetsOpenButton", "wait 2");
+        Assert.False(s.Active("ClearSideBetsButton"));
+    }
+
+    [Fact]
+    public void ASeatUnboughtByUndoLeavesTheSeatSideBetsWorking()
+    {
+        PlayerSession s = new PlayerSession().Play();
+        s.Run("click CardsCountDoneButton", "click Seat0Ante", "click Seat1Ante", "click UndoButton", "click SideBetsOpenButton", "wait 2");
+        Place(s, "ThreeBetToggle", "ThreeBetSeat0Button");
+        Assert.Equal("$15", s.Text("TotalBetText"));
+        Assert.DoesNotContain("Exception", s.Output);
+    }
+
     /// <summary>
     /// Runs frames until the condition holds, noting each side-bet result the panel shows (once while it stays).
     /// </summary>
