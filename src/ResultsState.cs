@@ -225,6 +225,9 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 		{
 			yield return StartCoroutine(ShowDealerNotQualifying());
 			yield return SolvePushingSimultaneously();
+
+			seatsArrow.Enable();
+
 			yield return StartCoroutine(ProcessNonLosingHands(false));
 		}
 

@@ -243,7 +243,7 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
                     BaseSideBet sideBetLogic = sideBet.SideBetLogic;
 
                     // j is mapped through WrapIndex before it indexes SideBets, WinData and
-                    // betContainers. The raw j is what gets stored as a loss index.
+                    // betContainers, and the mapped index is what gets stored as a loss index.
                     int index = sideBetLogic.WrapIndex(j);
 
                     // Positions with no stake, and positions with no win data, are skipped in both
@@ -257,7 +257,7 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
                     {
                         //This is so some seat bets that are displayed in the same time as the indicator will not cover the indicator and confuse but only last bet
                         FindFirstObjectByType<SeatsArrow>()?.Disable();
-                        lossIndices.Add(j);
+                        lossIndices.Add(index);
                         // isWin is always false in this branch, so this reads WinData.Cards.
                         currentCardsAndGlows = GetCurrentCardsAndGlows(isWin ? SideBetsResponses[i].WinData[index].WinningsCards : SideBetsResponses[i].WinData[index].Cards, isWin);
                         allGlowsAndCards = allGlowsAndCards.Concat(currentCardsAndGlows).ToList();
@@ -275,7 +275,7 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
                 }
 
                 // For seat-paired bets, only the losing seats stay enabled while the lose panel is
-                // shown. The loss indices are raw j values, not wrapped indices.
+                // shown.
                 var multipleSeatSideBet = sideBet.SideBetLogic as MultipleSeatSideBet;
                 if (multipleSeatSideBet != null && multipleSeatSideBet.ShouldPairToSeats)
                 {

@@ -22,9 +22,9 @@ internal class WaitingForBets : BaseBetState
         Time.timeScale = CustomTimeScale;
         yield return new WaitForSeconds(1f);
 
-        allBetStatesContext.BetManager.StartBetting();
-
         allBetStatesContext.MainGameBetPanel.gameObject.SetActive(true);
+
+        allBetStatesContext.BetManager.StartBetting();
 
         yield return StartCoroutine(allBetStatesContext.MainGameBetPanel.EnterAnimation());
 
