@@ -112,13 +112,11 @@ public class ErrorHandler : Singleton<ErrorHandler>
         }
         else if (GameSessionData.LastStatusObject.ErrCode == ErrorCode.InsufficientBalance)
         {
-            // An insufficient-balance status does not return here; it falls through, and since a
-            // new panel replaces the shown one, a status typed Error replaces this deposit prompt
-            // with the generic error text.
             ShowNotification(LocalizationHelper.GetErrorLocalizedText(),
                 LocalizationHelper.GetInsufficientBalanceLocalizedText(), true, false,
                 LocalizationHelper.GetDepositLocalizedText(),
                 () => { JSlibCaller.CallRedirect(GameSessionData.LoadGameData.CashierUrl); });
+            return null;
         }
 
         return StartNotificationProcessIfNeeded(GameSessionData.LastStatusObject);

@@ -74,6 +74,16 @@ public class RestoreAndErrorTests : IDisposable
     }
 
     [Fact]
+    public void ABuyInOverTheBalanceIsRefusedWithTheDepositPanelAndTheBalanceStays()
+    {
+        PlayerSession s = new PlayerSession("", "--balance", "5").Play();
+        s.Run("click CardsCountDoneButton", "click Seat0Ante", "click ApproveButton", "wait 3");
+        Assert.Equal("Deposit", s.Text("NotificationButton"));
+        Assert.Equal(5m, s.ServerSession.Balance);
+        Assert.Equal("$5", s.Text("TopBar/BalanceText"));
+    }
+
+    [Fact]
     public void AnErrorAnswerShowsItsMessageOnAFrozenTableAndOkLetsTheRoundGoOn()
     {
         PlayerSession s = new PlayerSession("", "--next", "PlaceBet=Error", "--error-message", "Bet refused").Play();

@@ -91,12 +91,13 @@ namespace Rgs
         /// <summary>
         /// The one place every answer's status comes from: the balance, and the error answers the settings ask for.
         /// </summary>
-        private StatusDataObject Status(RgsSession session)
+        private StatusDataObject Status(RgsSession session, bool overBalance = false)
         {
             StatusDataObject status = new StatusDataObject { Balance = session.Balance };
             string endpoint = session.Calls.LastOrDefault();
-            // A balance report below the smallest buy-in (one chip and its blind at the smallest stake) is insufficient.
-            if ((endpoint == "LoadGame" || endpoint == "GetBalance") && session.Balance < 2 * Settings.Stakes.Min())
+            // A balance report below the smallest buy-in (one chip and its blind at the smallest stake) is insufficient,
+            // and so is a bet over the balance.
+            if (overBalance || (endpoint == "LoadGame" || endpoint == "GetBalance") && session.Balance < 2 * Settings.Stakes.Min())
             {
                 status.ErrType = ErrorType.Error;
                 status.ErrCode = ErrorCode.InsufficientBalance;
@@ -162,6 +163,18 @@ namespace Rgs
             }
             input.LastEngineState = buyIn ? "" : session.EngineState;
             BaseOutputModel output = buyIn ? engine.Init(input) : engine.Action(input);
+            if (output.Ticket.TotalBet > session.Balance)
+            {
+                // Refused, and nothing changes: a buy-in answers the state of no round, an action the state the client has.
+                input.LastEngineState = JsonConvert.SerializeObject(new EngineStateData());
+                return JsonConvert.SerializeObject(new PlaceBetResponse
+                {
+                    Input = buyIn ? input : session.LastAnswer.Input,
+                    Ticket = buyIn ? null : session.LastAnswer.Ticket,
+                    Balance = new BalanceData { BalanceBefore = session.Balance, BalanceAfter = session.Balance },
+                    Status = Status(session, true)
+                });
+            }
             if (buyIn)
             {
                 session.TicketId = ++lastTicketId;
