@@ -251,6 +251,8 @@ public class BetManager : MonoBehaviour
     private void OnInitializeUnfishedGame(object sender, EngineStateData args)
     {
         betsQueue       = args.BetsQueue;
+        // Every hand gets as many card slots as it was dealt.
+        CardsCountController.OnChangeCardCount?.Invoke(this, args.PlayerHands[0].Cards.Length);
 
         for (int i = 0; i < args.BuyInPerSeat.Length; i++)
         {

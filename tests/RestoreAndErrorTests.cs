@@ -48,6 +48,19 @@ public class RestoreAndErrorTests : IDisposable
     }
 
     [Fact]
+    public void ARoundDealtWithSixCardsComesBackWithSixCardsInEachHand()
+    {
+        PlayerSession left = new PlayerSession().Play();
+        left.Run(new[] { "click MoreCardsButton", "click MoreCardsButton" }.Concat(ToTheFlop).ToArray());
+        string table = Table(left);
+        Assert.Contains("Seat3Positions/card6Pos", table);
+
+        PlayerSession back = new PlayerSession("token=" + left.Token).Play();
+        back.Run("wait 5");
+        Assert.Equal(table, Table(back));
+    }
+
+    [Fact]
     public void AReplayedRoundShowsTheDisconnectionNoteReloadsThroughThePageAndComesBack()
     {
         PlayerSession left = new PlayerSession("", "--replay", "true").Play();
