@@ -41,9 +41,8 @@ public class BetCalculator : MonoBehaviour
 
     public void InitializeUnfinishedGame(Game_Engine.EngineStateData args)
     {
-        // This assigns the engine's array itself, so later Place and Remove calls change that same
-        // array.
-        AnteAndBlindBets = args.BuyInPerSeat;
+        // The engine's antes are money; the seats keep chip units at the round's stake.
+        AnteAndBlindBets = args.BuyInPerSeat.Select(a => a / StakesScreen.CurStake).ToArray();
     }
 
     /// <summary>

@@ -258,8 +258,9 @@ public class BetManager : MonoBehaviour
         {
             if (args.BuyInPerSeat[i] != decimal.Zero)
             {
-                // The seat's ante as sent in the buy-in; PlaceAnte records it doubled with its blind.
-                PlaceAnte(i, args.BuyInPerSeat[i]);
+                // The seat's ante as sent in the buy-in, in money, back in chip units at the round's
+                // stake; PlaceAnte records it doubled with its blind.
+                PlaceAnte(i, args.BuyInPerSeat[i] / StakesScreen.CurStake);
             }
         }
         // Set after the antes: PlaceAnte refuses antes once a round is built.

@@ -121,8 +121,10 @@ public class LastGameOutcomeManager : Singleton<LastGameOutcomeManager>
             yield return null;
         }
 
-        // Initialize runs before display, both with the same engine state. The flag is then reset
-        // so a later scene load must happen before another announcement.
+        // Initialize runs before display, both with the same engine state, at the stake the round
+        // was played at. The flag is then reset so a later scene load must happen before another
+        // announcement.
+        StakesScreen.CurStake = fullLastGameOutcomeResponse.Input.Stake;
         OnInitializeUnfinishedGame?.Invoke(this, lastEngineData);
         OnDisplayUnfinishedGame?.Invoke(this, lastEngineData);
         wasLoadedOnce = true;

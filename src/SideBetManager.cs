@@ -48,12 +48,12 @@ public class SideBetManager : MonoBehaviour, IReferenceProvider, IReferenceReque
             {
                 for (int i = 0; i < sidebet.Bets.Length; i++)
                 {
-                    // The saved array is copied slot by slot; a saved array longer than the
-                    // logic's SideBets array throws.
-                    tempSideBet.SideBetLogic.SideBets[i] = sidebet.Bets[i];
+                    // The saved array is copied slot by slot, from money back to chip units at the
+                    // round's stake; a saved array longer than the logic's SideBets array throws.
+                    tempSideBet.SideBetLogic.SideBets[i] = sidebet.Bets[i] / StakesScreen.CurStake;
                 }
                 // Counted in the table's total bet again, as when they were placed.
-                FindFirstObjectByType<BetManager>().AddSideBetToTotal(sidebet.Bets.Sum());
+                FindFirstObjectByType<BetManager>().AddSideBetToTotal(sidebet.Bets.Sum() / StakesScreen.CurStake);
             }
         }
     }

@@ -60,7 +60,8 @@ public class StakesScreen : MonoBehaviour, IReferenceProvider
 
     private void OnInitializeUnfishedGame(object sender, Game_Engine.EngineStateData e)
     {
-        InitStake(gameSessionData.LoadGameData);
+        // The restored round's stake, set before this event, is shown and selected.
+        SelectStake(CurStake);
     }
 
     public void LoadPage(BaseCode.LoadGameResponse args)

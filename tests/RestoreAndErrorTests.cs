@@ -61,6 +61,24 @@ public class RestoreAndErrorTests : IDisposable
     }
 
     [Fact]
+    public void ARoundPlayedAtAStakeOtherThanTheDefaultComesBackAndIsSettledAtIt()
+    {
+        PlayerSession left = new PlayerSession("", "--default-stake", "2").Play();
+        left.Run(new[] { "toggle Stake1 on" }.Concat(ToTheFlop).ToArray());
+        string table = Table(left);
+        Assert.Contains("TotalBetText: $30", table);
+
+        PlayerSession back = new PlayerSession("token=" + left.Token, "--default-stake", "2").Play();
+        back.Run("wait 5");
+        Assert.Equal(table, Table(back));
+        Assert.Equal("=$1", back.Text("BetPanelStakeText"));
+        back.Run(ToTheEnd);
+        Assert.True(back.Until(() => back.Active("Seat0Ante"), 60), back.Output);
+        string ended = back.Page.Last(line => line.StartsWith("[page] RoundEnded("));
+        Assert.Equal(left.ServerSession.RoundWin, decimal.Parse(ended[(ended.LastIndexOf(' ') + 1)..^1], System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    [Fact]
     public void AReplayedRoundShowsTheDisconnectionNoteReloadsThroughThePageAndComesBack()
     {
         PlayerSession left = new PlayerSession("", "--replay", "true").Play();
