@@ -118,7 +118,7 @@ public class ErrorHandler : Singleton<ErrorHandler>
             ShowNotification(LocalizationHelper.GetErrorLocalizedText(),
                 LocalizationHelper.GetInsufficientBalanceLocalizedText(), true, false,
                 LocalizationHelper.GetDepositLocalizedText(),
-                () => { JSlibCaller.CallRedirect(GameSessionData.LoadGameData.CashierUrl); });
+                () => { JSlibCaller.CallRedirect(ConnectionManager.Instance.CashierUrl); });
         }
 
         return StartNotificationProcessIfNeeded(GameSessionData.LastStatusObject);
@@ -168,11 +168,10 @@ public class ErrorHandler : Singleton<ErrorHandler>
                 LocalizationHelper.GetDepositLocalizedText(),
                 () =>
                 {
-                    // Reports the cashier click first, then navigates to the cashier address taken
-                    // from the load-game data.
+                    // Reports the cashier click first, then navigates to the same cashier address.
                     JSlibCaller.CallClickCashier(
                         "InsifficientFunds", ConnectionManager.Instance.CashierUrl);
-                    JSlibCaller.CallRedirect(GameSessionData.LoadGameData.CashierUrl);
+                    JSlibCaller.CallRedirect(ConnectionManager.Instance.CashierUrl);
                 });
         }
         else

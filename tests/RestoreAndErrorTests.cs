@@ -105,6 +105,15 @@ public class RestoreAndErrorTests : IDisposable
     }
 
     [Fact]
+    public void WithNoCashierInLoadGameTheDepositButtonReachesThePageAddressCashier()
+    {
+        PlayerSession s = new PlayerSession("cashierurl=https%3A%2F%2Fcashier.example%2F", "--balance", "0");
+        Assert.True(s.Until(() => s.Active("NotificationButton") && s.Text("NotificationButton") == "Deposit"), s.Output);
+        s.Run("click NotificationButton");
+        Assert.Contains("[page] RedirectInIframe(https://cashier.example/)", s.Page);
+    }
+
+    [Fact]
     public void AnErrorAnswerShowsItsMessageOnAFrozenTableAndOkLetsTheRoundGoOn()
     {
         PlayerSession s = new PlayerSession("", "--next", "PlaceBet=Error", "--error-message", "Bet refused").Play();
