@@ -461,7 +461,7 @@ public class BetManager : MonoBehaviour
 
     private System.Collections.IEnumerator BetCooldown()
     {
-        yield return new WaitForSeconds(3);
+        yield return new WaitForSecondsRealtime(3);
         canPlaceBetSwedenRegulation = true;
     }
     

@@ -65,7 +65,7 @@ public class ShowCurrentTime : MonoBehaviour
         {
             // "HH:mm" is 24-hour time, so 2:05 pm shows as "14:05".
             currentTimeText.text = System.DateTime.Now.ToString("HH:mm");
-            yield return new WaitForSeconds(1f);
+            yield return new WaitForSecondsRealtime(1f);
         }
     }
 }

@@ -175,6 +175,26 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
+    public void RegulationTimersRunOnRealTime()
+    {
+        // Sweden's three seconds between bets, while betting runs at time scale 1.5.
+        PlayerSession s = new PlayerSession("regulationtype=Sweden").Play();
+        s.Run("click CardsCountDoneButton", "click Seat0Ante", "click Seat1Ante", "click ApproveButton");
+        Assert.True(s.Until(() => s.Active("BetButton")), s.Output);
+        s.Run("click BetButton", "wait 2.5", "click BetButton");
+        Assert.Equal(2, s.ServerSession.Calls.Count(c => c == "PlaceBet"));
+
+        // The UK clock, while the ante limit's notification holds time scale at 0.
+        s = new PlayerSession("regulationtype=UK").Play();
+        s.Run(new[] { "toggle Stake10 on", "click CardsCountDoneButton", "click Seat0Ante" }.Concat(Enumerable.Repeat("click Seat0AddAnte", 10)).ToArray());
+        Assert.Equal(0, Time.timeScale);
+        s.Find("ClockText").GetComponent<TMPro.TMP_Text>().text = "";
+        s.Run("wait 1.5");
+        Assert.Matches(@"^\d\d:\d\d$", s.Text("ClockText"));
+        s.Run("click NotificationButton");
+    }
+
+    [Fact]
     public void PortraitScreenResizesTheCanvasAndTurnsTheSettings()
     {
         PlayerSession s = new PlayerSession().Play();
