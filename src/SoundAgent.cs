@@ -58,6 +58,10 @@ public class SoundAgent : MonoBehaviour, IReferenceProvider, IReferenceRequest
             audioSlider.value = value;
         ChangeAllGameSoundsFromSlider(value);
         bool isMute = value == 0.0f;
+        // Zero is never stored, so ChangeVolumeState(true) always restores an audible level. Stored
+        // before the toggle turns on, which restores this value to the slider.
+        if (!isMute)
+            valueBeforeMute = value;
         if (null != _volumeToggleTag)
         {
             // Sound playback is switched off around the isOn change so syncing the toggle from the
@@ -66,10 +70,6 @@ public class SoundAgent : MonoBehaviour, IReferenceProvider, IReferenceRequest
             _volumeToggleTag.target.isOn = !isMute;
             _volumeToggleTag.target.GetComponent<GenericClickSoundToggle>().playSound = true;
         }
-
-        // Zero is never stored, so ChangeVolumeState(true) always restores an audible level.
-        if (!isMute)
-            valueBeforeMute = value;
     }
 
     public void OnEnable()
