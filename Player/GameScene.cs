@@ -358,6 +358,7 @@ public static partial class GameScene
         GameObject go = Label(name, parent, text).gameObject;
         LocalizeStringEvent localizeEvent = Add<LocalizeStringEvent>(go);
         localizeEvent.SetTable("Three of a Kind");
+        localizeEvent.SetEntry(text);
         LocalizedTextMeshPro localized = Add<LocalizedTextMeshPro>(go);
         localizeEvent.OnUpdateString.AddListener(localized.LocalizeText);
         return localized;
