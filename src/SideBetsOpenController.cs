@@ -11,8 +11,7 @@ public class SideBetsOpenController : WalkthroughStageController
     /// </summary>
     int indexBeforeSidebets;
     /// <summary>
-    /// Step shown when the banner last closed; restored if it reopens with a side bet already
-    /// selected.
+    /// Step shown when the banner last closed; restored when it reopens.
     /// </summary>
     int indexBeforeClosing;
 
@@ -118,9 +117,8 @@ public class SideBetsOpenController : WalkthroughStageController
         Context.Show();
         indexBeforeSidebets = Context.CurrentIndex;
 
-        // Reopening with a side bet chosen resumes where the side-bet tour left off instead of
-        // restarting it.
-        if (SideBetsMenu.CurrentSideBetsId != SideBetsId.None)
+        // Reopening resumes where the side-bet tour left off instead of restarting it.
+        if (!FirstTime)
         {
             Context.NextStepSpecific(indexBeforeClosing);
         }
