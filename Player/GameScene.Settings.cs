@@ -20,9 +20,10 @@ public static partial class GameScene
         Add<BannerPositionManager>(screen);
         GameObject settingsCanvas = Make("SettingsCanvas", screen.transform);
         RectTransform settingsRect = Add<RectTransform>(settingsCanvas);
+        // The game's canvases: the table's (the walkthrough's lies in it and turns with it) and the settings'.
         Add<RotateIFMobile>(screen)
-            .Set("ChildCanvasesTransform", new[] { settingsRect })
-            .Set("ChildCanvases", new[] { Add<Canvas>(settingsCanvas) })
+            .Set("ChildCanvasesTransform", new[] { (RectTransform)table, settingsRect })
+            .Set("ChildCanvases", new[] { table.GetComponent<Canvas>(), Add<Canvas>(settingsCanvas) })
             .Set("parentCanvas", screenRect)
             .Set("scaler", scaler);
 
