@@ -251,13 +251,16 @@ public class BetManager : MonoBehaviour
     private void OnInitializeUnfishedGame(object sender, EngineStateData args)
     {
         betsQueue       = args.BetsQueue;
+        // Every hand gets as many card slots as it was dealt.
+        CardsCountController.OnChangeCardCount?.Invoke(this, args.PlayerHands[0].Cards.Length);
 
         for (int i = 0; i < args.BuyInPerSeat.Length; i++)
         {
             if (args.BuyInPerSeat[i] != decimal.Zero)
             {
-                // The seat's ante as sent in the buy-in; PlaceAnte records it doubled with its blind.
-                PlaceAnte(i, args.BuyInPerSeat[i]);
+                // The seat's ante as sent in the buy-in, in money, back in chip units at the round's
+                // stake; PlaceAnte records it doubled with its blind.
+                PlaceAnte(i, args.BuyInPerSeat[i] / StakesScreen.CurStake);
             }
         }
         // Set after the antes: PlaceAnte refuses antes once a round is built.
@@ -458,7 +461,7 @@ public class BetManager : MonoBehaviour
 
     private System.Collections.IEnumerator BetCooldown()
     {
-        yield return new WaitForSeconds(3);
+        yield return new WaitForSecondsRealtime(3);
         canPlaceBetSwedenRegulation = true;
     }
     

@@ -48,6 +48,37 @@ public class RestoreAndErrorTests : IDisposable
     }
 
     [Fact]
+    public void ARoundDealtWithSixCardsComesBackWithSixCardsInEachHand()
+    {
+        PlayerSession left = new PlayerSession().Play();
+        left.Run(new[] { "click MoreCardsButton", "click MoreCardsButton" }.Concat(ToTheFlop).ToArray());
+        string table = Table(left);
+        Assert.Contains("Seat3Positions/card6Pos", table);
+
+        PlayerSession back = new PlayerSession("token=" + left.Token).Play();
+        back.Run("wait 5");
+        Assert.Equal(table, Table(back));
+    }
+
+    [Fact]
+    public void ARoundPlayedAtAStakeOtherThanTheDefaultComesBackAndIsSettledAtIt()
+    {
+        PlayerSession left = new PlayerSession("", "--default-stake", "2").Play();
+        left.Run(new[] { "toggle Stake1 on" }.Concat(ToTheFlop).ToArray());
+        string table = Table(left);
+        Assert.Contains("TotalBetText: $30", table);
+
+        PlayerSession back = new PlayerSession("token=" + left.Token, "--default-stake", "2").Play();
+        back.Run("wait 5");
+        Assert.Equal(table, Table(back));
+        Assert.Equal("=$1", back.Text("BetPanelStakeText"));
+        back.Run(ToTheEnd);
+        Assert.True(back.Until(() => back.Active("Seat0Ante"), 60), back.Output);
+        string ended = back.Page.Last(line => line.StartsWith("[page] RoundEnded("));
+        Assert.Equal(left.ServerSession.RoundWin, decimal.Parse(ended[(ended.LastIndexOf(' ') + 1)..^1], System.Globalization.CultureInfo.InvariantCulture));
+    }
+
+    [Fact]
     public void AReplayedRoundShowsTheDisconnectionNoteReloadsThroughThePageAndComesBack()
     {
         PlayerSession left = new PlayerSession("", "--replay", "true").Play();
@@ -81,6 +112,15 @@ public class RestoreAndErrorTests : IDisposable
         Assert.Equal("Deposit", s.Text("NotificationButton"));
         Assert.Equal(5m, s.ServerSession.Balance);
         Assert.Equal("$5", s.Text("TopBar/BalanceText"));
+    }
+
+    [Fact]
+    public void WithNoCashierInLoadGameTheDepositButtonReachesThePageAddressCashier()
+    {
+        PlayerSession s = new PlayerSession("cashierurl=https%3A%2F%2Fcashier.example%2F", "--balance", "0");
+        Assert.True(s.Until(() => s.Active("NotificationButton") && s.Text("NotificationButton") == "Deposit"), s.Output);
+        s.Run("click NotificationButton");
+        Assert.Contains("[page] RedirectInIframe(https://cashier.example/)", s.Page);
     }
 
     [Fact]
