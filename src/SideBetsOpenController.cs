@@ -61,19 +61,6 @@ public class SideBetsOpenController : WalkthroughStageController
         }
     }
 
-    SideBetsMenu _sideBetsMenu;
-    SideBetsMenu SideBetsMenu
-    {
-        get
-        {
-            if (null == _sideBetsMenu)
-            {
-                _sideBetsMenu = FindFirstObjectByType<SideBetsMenu>(FindObjectsInactive.Include);
-            }
-            return _sideBetsMenu;
-        }
-    }
-
     private void OnEnable()
     {
         UIManager.onBannerOpenStart += OnSideBetsOpenStart;

@@ -46,13 +46,6 @@ public class StakesScreen : MonoBehaviour, IReferenceProvider
 
     public EventHandler<decimal> OnChangedStake;
 
-    private GameSessionData gameSessionData;
-
-    private void Awake()
-    {
-        gameSessionData = FindFirstObjectByType<GameSessionData>(FindObjectsInactive.Include);
-    }
-
     private void OnEnable()
     {
         Singleton<LastGameOutcomeManager>.Instance.OnInitializeUnfinishedGame += OnInitializeUnfishedGame;

@@ -166,7 +166,7 @@ namespace Rgs
             if (output.Ticket.TotalBet > session.Balance)
             {
                 // Refused, and nothing changes: a buy-in answers the state of no round, an action the state the client has.
-                input.LastEngineState = JsonConvert.SerializeObject(new EngineStateData());
+                if (buyIn) input.LastEngineState = JsonConvert.SerializeObject(new EngineStateData());
                 return JsonConvert.SerializeObject(new PlaceBetResponse
                 {
                     Input = buyIn ? input : session.LastAnswer.Input,
