@@ -17,7 +17,7 @@ public static partial class GameScene
     static void BuildWalkthroughAndDealer(Transform table)
     {
         Transform toggles = Make("TutorialAndDealerToggles", table).transform;
-        Toggle tutorial = Toggle("WalkthroughToggle", toggles, "Tutorial");
+        Toggle tutorial = GroupToggle("WalkthroughToggle", toggles, null, "Tutorial");
         Add<WalkthroughToggle>(tutorial.gameObject).Set("toggle", tutorial);
         BuildWalkthrough(table);
         BuildDealer(table, toggles);
@@ -116,14 +116,7 @@ public static partial class GameScene
         switcher.defoultSprite = new Sprite { name = "DealerOff" };
         switcher.anim = animator;
 
-        Toggle dealerToggle = Toggle("DealerToggle", toggles, "Dealer");
+        Toggle dealerToggle = GroupToggle("DealerToggle", toggles, null, "Dealer");
         Add<ToogleDealer>(dealerToggle.gameObject).toggle = dealerToggle;
-    }
-
-    static Toggle Toggle(string name, Transform parent, string text)
-    {
-        GameObject go = Make(name, parent);
-        Label("Text", go.transform, text);
-        return Add<Toggle>(go);
     }
 }
