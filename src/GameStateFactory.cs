@@ -56,13 +56,14 @@ public class GameStateFactory : MonoBehaviour, IReferenceProvider
 
         // WAITING_FOR_BETS is read without the refill check above, so it must already be present
         // from Awake or this indexer throws KeyNotFoundException. The list order is buy-in, post
-        // buy-in, flop, turn, waiting for bets; RIVER is cached above but not listed.
+        // buy-in, flop, turn, river, waiting for bets.
         return new List<BaseGameState>
         {
             statesDictionary[PlayerStateType.BUY_IN],
             statesDictionary[PlayerStateType.POST_BUY_IN],
             statesDictionary[PlayerStateType.FLOP],
             statesDictionary[PlayerStateType.TURN],
+            statesDictionary[PlayerStateType.RIVER],
             statesDictionary[PlayerStateType.WAITING_FOR_BETS],
         };
     }

@@ -19,7 +19,7 @@ public static class Helper
             yield return new WaitForSeconds(0.2f);
         }
         float t = Time.time;
-        while (Time.time - t <= speed)
+        while (Time.time - t < speed)
         {
             float x = (Time.time - t) / speed;
             objectToMove.position = Vector3.Lerp(a, b, x);
@@ -35,7 +35,7 @@ public static class Helper
         speed *= Time.timeScale;
 
         float t = Time.time;
-        while (Time.time - t <= speed)
+        while (Time.time - t < speed)
         {
             float x = (Time.time - t) / speed;
             objectToMove.localPosition = Vector3.Lerp(a, b, x);
@@ -54,7 +54,7 @@ public static class Helper
         yield return new WaitForSeconds(0.2f + delay);
 
         float t = Time.time;
-        while (Time.time - t <= speed)
+        while (Time.time - t < speed)
         {
             float x = (Time.time - t) / speed;
                 objectToMove.position = Vector3.Lerp(a, b, x);

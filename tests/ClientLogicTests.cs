@@ -122,6 +122,18 @@ public class ClientLogicTests
     }
 
     [Fact]
+    public void AGlowMoveStartedWhileTimeStandsStillEndsAtItsTarget()
+    {
+        RectTransform glow = new GameObject("Glow").AddComponent<RectTransform>();
+        Time.timeScale = 0;
+        bool moving = Helper.MoveFromTo(glow, Vector3.zero, Vector3.one, 1f).MoveNext();
+        Time.timeScale = 1;
+
+        Assert.False(moving);
+        Assert.Equal(Vector3.one, glow.localPosition);
+    }
+
+    [Fact]
     public void UrlGeneratorBuildsClientEndpointsAndKeepsOneWhenUpdatedWithNull()
     {
         URLGenerator urls = new URLGenerator("https://localhost:44305/");

@@ -76,6 +76,15 @@ public class SettingsTests : IDisposable
         Dealt(s);
         Assert.Equal(2.5f, Time.timeScale);
         Assert.StartsWith("screen 1920x1080, time scale 2.5", s.Show());
+
+        // Each street that follows, the river's deal included, runs at the chosen speed.
+        BetManager bets = UnityEngine.Object.FindFirstObjectByType<BetManager>();
+        for (int round = 1; round < 4; round++)
+        {
+            Assert.True(s.Until(() => s.ServerSession.Round == round && bets.canBet && !bets.canMainGameBet), s.Output);
+            s.Run("click CheckButton");
+        }
+        Assert.False(s.Until(() => Time.timeScale != 2.5f, 10), "time scale " + Time.timeScale);
     }
 
     [Fact]
