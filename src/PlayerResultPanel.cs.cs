@@ -186,6 +186,8 @@ public class PlayerResultPanel : BaseResultPanel
 
     public void DisplayPush(string cardsString, int seatNum)
     {
+        pushPanelText.EnglishText = "Seat: {0}";
+        pushPanelText.Format((seatNum + 1).ToString());
         this.gameObject.SetActive(true);
         for (int i = 0; i < playerPanelResults.Length; i++)
         {

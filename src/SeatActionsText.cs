@@ -16,6 +16,12 @@ public class SeatActionsText : SeatChangeListener
         StaticActions.ChangeTextFold += ChangeTextFold; 
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        StaticActions.ChangeTextFold -= ChangeTextFold;
+    }
+
     protected override void OnSeatTakeAction(SeatContext seat, int seatIndex)
     {
         // StartCoroutine cannot run on an inactive object, so the update is skipped while hidden.

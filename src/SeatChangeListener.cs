@@ -9,7 +9,7 @@ public abstract class SeatChangeListener : MonoBehaviour, IReferenceRequest, IRe
 	protected IReferenceHolder referenceHolder { get; private set; }
 	private AllSeatsContext allSeats;
 
-	private void OnDestroy()
+	protected virtual void OnDestroy()
 	{
 		if(allSeats != null)
 		{

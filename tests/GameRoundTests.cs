@@ -159,6 +159,9 @@ public class GameRoundTests
         s.Run("click ClearButton", "click DoubleButton", "click ApproveButton");
         Assert.True(s.Until(() => PlaceBets(s) == 10), s.Output);
         Assert.Equal(new[] { 20m, 0m, 20m, 0m }, ServerState(s).BuyInPerSeat);
+        // The first round's scene is gone, and with it its listener of the fold wording.
+        Assert.True(s.Until(() => s.Active("BetPanel")), s.Output);
+        Assert.Single(StaticActions.ChangeTextFold.GetInvocationList());
     }
 
     /// <summary>
@@ -183,5 +186,22 @@ public class GameRoundTests
         Assert.DoesNotContain(1, end.SeatsWinState);
         Assert.Equal(s.ServerSession.RoundWin.ToString("$#,0.##", System.Globalization.CultureInfo.InvariantCulture), s.Text("TotalWinText"));
         Assert.Equal(1000m - 2 * 5 * 2 - 8 * 5 + s.ServerSession.RoundWin, s.ServerSession.Balance);
+    }
+
+    /// <summary>
+    /// The seed deals seat 0 a hand equal to a qualified dealer's: the push panel names that seat.
+    /// </summary>
+    [Fact]
+    public void ASeatThatTiesAQualifiedDealerIsShownAsAPushForThatSeat()
+    {
+        PlayerSession s = new PlayerSession("cheatcode=36").Play();
+        s.Run("click CardsCountDoneButton", "click Seat0Ante", "click ApproveButton");
+        for (int round = 1; round <= 4; round++)
+        {
+            Act(s, 0, "BetButton");
+        }
+        Assert.True(s.Until(() => s.Active("PushSeatsText"), 30), s.Output);
+        Assert.Equal(2, ServerState(s).SeatsWinState[0]);
+        Assert.Equal("Seat: 1", s.Text("PushSeatsText").Trim());
     }
 }
