@@ -215,11 +215,13 @@ public class BetManager : MonoBehaviour
         Singleton<LastGameOutcomeManager>.Instance.OnDisplayUnfinishedGame    += OnDisplayUnfinishedGame;
         betHistory.onUndoBet += OnUndoBet;
         _approvedAnteBets = false;
-        _stakesScreen.OnChangedStake += (s, c) =>
-        {
-            uiUpdater.UpdateSeatsBuyInTexts();
-            SetBuyInTotalBet();
-        };
+        _stakesScreen.OnChangedStake += OnChangedStake;
+    }
+
+    private void OnChangedStake(object sender, decimal stake)
+    {
+        uiUpdater.UpdateSeatsBuyInTexts();
+        SetBuyInTotalBet();
     }
 
     private void OnDisable()
@@ -242,6 +244,7 @@ public class BetManager : MonoBehaviour
         });
 
         betHistory.onUndoBet                    -= OnUndoBet;
+        _stakesScreen.OnChangedStake            -= OnChangedStake;
     }
 
     /// <summary>

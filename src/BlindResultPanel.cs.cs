@@ -48,15 +48,15 @@ public class BlindResultPanel : BaseResultPanel
             case WinType.Big:
                 // The null checks allow a tier with no assigned system; shinyLines, however, must
                 // always be assigned.
-                bigWinSystem?.Play();
+                if (bigWinSystem != null) bigWinSystem.Play();
                 shinyLines.Deactivate();
                 break;
             case WinType.Super:
-                superWinSystem?.Play();
+                if (superWinSystem != null) superWinSystem.Play();
                 shinyLines.Deactivate();
                 break;
             case WinType.Mega:
-                megaWinSystem?.Play();
+                if (megaWinSystem != null) megaWinSystem.Play();
                 // Only the mega tier keeps the shiny lines on.
                 shinyLines.Activate(0f);
                 break;

@@ -93,6 +93,7 @@ public class CardsContainer : MonoBehaviour
     {
         // Assumes the player holds at least as many cards as there are slots; fewer throws an
         // index error.
+        assignedCards.Clear();
         for (int i = 0; i < playerCards.Count; i++)
         {
             playerCards[i].sprite = cardsLoader.NormalCards.GetCardSprite(p1.Cards[i].ToString());

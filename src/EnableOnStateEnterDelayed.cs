@@ -19,6 +19,8 @@ public class EnableOnStateEnterDelayed : EnableOnStateEnter
     {
         // wait the specified delay, then change states
         yield return new WaitForSeconds(delay);
+        if (this == null)
+            yield break;
 
         // The state passed in is the one current when the change happened, even if another change
         // occurs during the delay.

@@ -51,6 +51,12 @@ public class StakesScreen : MonoBehaviour, IReferenceProvider
         Singleton<LastGameOutcomeManager>.Instance.OnInitializeUnfinishedGame += OnInitializeUnfishedGame;
     }
 
+    private void OnDisable()
+    {
+        Singleton<LastGameOutcomeManager>.UnsubscribeFromEvents(
+            () => { Singleton<LastGameOutcomeManager>.Instance.OnInitializeUnfinishedGame -= OnInitializeUnfishedGame; });
+    }
+
     private void OnInitializeUnfishedGame(object sender, Game_Engine.EngineStateData e)
     {
         // The restored round's stake, set before this event, is shown and selected.

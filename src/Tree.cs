@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -21,7 +22,7 @@ public interface IUnityMonoBehaviourTree : ITree
 
 	IEnumerator<TTree> ITree.GetChilds<TTree>()
 	{
-		// Transform yields plain objects, so the cast to a generic enumerator gives null.
-		return (this as MonoBehaviour).transform.GetEnumerator() as IEnumerator<TTree>;
+		// Each child's own TTree component, in the children's order.
+		return (this as MonoBehaviour).transform.Cast<Transform>().Select(child => child.GetComponent<TTree>()).GetEnumerator();
 	}
 }

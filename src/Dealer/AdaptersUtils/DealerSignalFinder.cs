@@ -201,6 +201,13 @@ namespace Dealer.AdaptersUtils
             }
         }
 
+        private void OnDestroy()
+        {
+            _allSeats.onSeatUnbought -= OnSeatUnBouth;
+            _betManager.OnPlaceBetOrCheck -= OnPlacedOrCeck;
+            _stateMachine.OnStateChange -= GameStateChanged;
+        }
+
         /// <summary>
         /// Only the first buy-in on a seat is welcomed; later ones just raise the counter.
         /// </summary>
