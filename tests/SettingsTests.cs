@@ -11,7 +11,7 @@ using Xunit;
 [Collection("Engine")]
 public class SettingsTests : IDisposable
 {
-    const string Links = "{\"CashierUrl\":\"https://example.com/cashier\",\"InGameHistoryUrl\":\"https://example.com/history\"}";
+    const string Links = "{\"CashierUrl\":\"https://example.com/cashier\",\"InGameHistoryUrl\":\"https://example.com/history\",\"HomeUrl\":\"https://example.com/home\"}";
 
     // The browser keeps PlayerPrefs across page loads: each test starts and leaves them empty.
     public SettingsTests() => ClearPrefs();
@@ -116,7 +116,8 @@ public class SettingsTests : IDisposable
     [Fact]
     public void SettingsTabsRetitleTheClickOutsideClosesAndLinksGoToThePage()
     {
-        PlayerSession s = new PlayerSession("homeurl=" + Uri.EscapeDataString("https://example.com/home"), "--load-game", Links).Play();
+        // The load game answer's home comes before the page address's.
+        PlayerSession s = new PlayerSession("homeurl=" + Uri.EscapeDataString("https://example.com/page-home"), "--load-game", Links).Play();
         s.Run("click CardsCountDoneButton", "click SettingsButton", "click GameSpeedTab");
         Assert.Equal("GAME SPEED", s.Text("PageTitle"));
         Assert.False(s.Active("SaveChangesButton"));

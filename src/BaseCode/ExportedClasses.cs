@@ -157,7 +157,7 @@ namespace BaseCode
         /// <summary>
         /// Link to be used when exiting game and navigate player to casino lobby home page
         /// </summary>
-        public string HomeUrl { get; private set; }
+        public string HomeUrl { get; set; }
 
         /// <summary>
         /// Link to be used to ask for round history by a specific round
