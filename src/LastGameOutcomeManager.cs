@@ -143,9 +143,9 @@ public class LastGameOutcomeManager : Singleton<LastGameOutcomeManager>
     public PlaceBetResponse ReplayDataValidationProcess()
     {
 
-        // Any parsed engine state raises the reload panel. A retry status then replaces that panel
-        // with the wait panel.
-        if (lastEngineData != null)
+        // A replay with no engine state raises the reload panel. A retry status then replaces that
+        // panel with the wait panel.
+        if (lastEngineData == null)
         {
             ErrorHandler.Instance.ShowNotification("Error", "You have been disconnected from Nine Square Poker." +
                                                             "\nThe game will now be reloaded", true, false, "Ok",

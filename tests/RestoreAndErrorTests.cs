@@ -79,19 +79,16 @@ public class RestoreAndErrorTests : IDisposable
     }
 
     [Fact]
-    public void AReplayedRoundShowsTheDisconnectionNoteReloadsThroughThePageAndComesBack()
+    public void AReplayedRoundComesBackWithNoReloadOfThePage()
     {
         PlayerSession left = new PlayerSession("", "--replay", "true").Play();
         left.Run(ToTheFlop);
         string table = Table(left);
 
-        PlayerSession back = new PlayerSession("token=" + left.Token, "--replay", "true");
-        Assert.True(back.Until(() => back.Active("NotificationPanel")), back.Output);
-        Assert.Contains("disconnected", back.Text("NotificationPanel/Message"));
-        back.Run("click NotificationButton");
-        Assert.Contains("[page] FullReload()", back.Page);
-        back.Play().Run("wait 5");
+        PlayerSession back = new PlayerSession("token=" + left.Token, "--replay", "true").Play();
+        back.Run("wait 5");
         Assert.Equal(table, Table(back));
+        Assert.DoesNotContain("[page] FullReload()", back.Page);
     }
 
     [Fact]
