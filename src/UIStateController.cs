@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,6 +9,12 @@ public class UIStateController : Singleton<UIStateController>
     /// Static so other code can check the pause state without an instance.
     /// </summary>
     public static bool IsPaused; 
+
+    /// <summary>
+    /// What Pause changed: the buttons it made non-interactable and the time scale it stopped.
+    /// </summary>
+    private readonly List<Button> pausedButtons = new List<Button>();
+    private float timeScaleBeforePause = 1;
     
     public event EventHandler OnPauseUI;
     public event EventHandler OnResumeUI;
@@ -37,6 +44,8 @@ public class UIStateController : Singleton<UIStateController>
 
     private void Pause(object sender, EventArgs args)
     {
+        if (!IsPaused)
+            timeScaleBeforePause = Time.timeScale;
         IsPaused = true;
         // A timeScale of 0 halts scaled time, so WaitForSeconds and scaled animations stop until
         // Resume.
@@ -45,6 +54,8 @@ public class UIStateController : Singleton<UIStateController>
         // Includes inactive buttons so ones shown later during the pause also stay disabled.
         foreach (var button in FindObjectsByType<Button>(FindObjectsInactive.Include, FindObjectsSortMode.None))
         {
+            if (button.interactable)
+                pausedButtons.Add(button);
             button.interactable = false;
         }
 
@@ -62,14 +73,15 @@ public class UIStateController : Singleton<UIStateController>
     private void Resume(object sender, EventArgs args)
     {
         IsPaused = false;
-        Time.timeScale = 1; 
+        Time.timeScale = timeScaleBeforePause; 
         
-        // Every button becomes interactable, including any that were non-interactable before the
-        // pause.
+        // Only the buttons that Pause made non-interactable become interactable again.
         foreach (var button in FindObjectsByType<Button>(FindObjectsInactive.Include, FindObjectsSortMode.None))
         {
-            button.interactable = true;
+            if (pausedButtons.Contains(button))
+                button.interactable = true;
         }
+        pausedButtons.Clear();
 
         var scrollRect = FindFirstObjectByType<ScrollRect>();
         if (scrollRect != null)
