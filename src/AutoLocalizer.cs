@@ -43,8 +43,9 @@ public class AutoLocalizer : MonoBehaviour
 
         StringBuilder sb = new(paytableText.text);
 
-        if (LocalizeMainGameHandRanks) { LocalizeHandRanks(sb); }
+        // The 4-card phrases contain main-game ranks ("Straight Flush", "Pair"), so they go first.
         if (LocalizeAdditional4CardHandRanks) { LocalizeExtra4CardRanks(sb); }
+        if (LocalizeMainGameHandRanks) { LocalizeHandRanks(sb); }
         if (LocalizeHighestAndLowest) { LocalizeHighestLowest(sb); }
         if (Localize3Card) { Localize3CardRanges(sb); }
         if (LocalizePays) { LocalizePaysText(sb); }

@@ -7,10 +7,9 @@ using UnityEngine.Localization.Settings;
 public static class GenerateHandText
 {
     /// <summary>
-    /// These strings are resolved once, when the class is first used, so a later locale change does
-    /// not update them.
+    /// These strings are resolved on each use, so they follow the selected locale.
     /// </summary>
-    private static readonly Dictionary<int, string> localizedHandTypeDic = new()
+    private static Dictionary<int, string> localizedHandTypeDic => new()
     {
         {1, LocalizationHelper.GetHighCardLocalizedText()},
         {2, LocalizationHelper.GetPairLocalizedText()},
@@ -42,7 +41,7 @@ public static class GenerateHandText
     /// Keyed 1 to 10 like the hand names. Placeholders {0} to {4} take sprite indexes of the five
     /// cards in order, and sprite 13 repeats the previous card.
     /// </summary>
-    private static readonly Dictionary<int, string> handToFrasing = new()
+    private static Dictionary<int, string> handToFrasing => new()
     {
         {1, localizedHandTypeDic[1] + ": <sprite={0}> With: <sprite={1}> <sprite={2}> <sprite={3}> <sprite={4}>" },
         {2, localizedHandTypeDic[2] + ": <sprite={0}><sprite=13> With: <sprite={2}> <sprite={3}> <sprite={4}>" },

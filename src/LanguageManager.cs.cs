@@ -58,7 +58,8 @@ public class LanguageManager : MonoBehaviour
         try
         {
             Debug.Log("Loading language");
-            LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.GetLocale(args.Lang);
+            // GetLocale returns null for a code with no locale; that is the error handled below.
+            LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.GetLocale(args.Lang) ?? throw new ArgumentException("No such locale.");
         }
         catch (Exception e)
         {
