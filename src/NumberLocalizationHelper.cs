@@ -10,7 +10,7 @@ public static class NumberLocalizationHelper
 
     /// <summary>
     /// Culture comes from the session language and the currency symbol from LanguageManager. Throws
-    /// if the symbol is not loaded yet, leaving LocalFormat set but without the symbol.
+    /// if the symbol is not loaded yet, leaving LocalFormat unset so that the next call tries again.
     /// </summary>
     private static void InitializeCultureInfo()
     {
@@ -20,6 +20,7 @@ public static class NumberLocalizationHelper
         {
             ArgumentNullException nullException = new ArgumentNullException("LanguageManager.CurrencySymbol", "Currency code is not loaded");
             UnityEngine.Debug.LogException(nullException);
+            LocalFormat = null;
             throw nullException;
         }
 
@@ -43,10 +44,11 @@ public static class NumberLocalizationHelper
         // decimals.
         string currencyFormat = (value % 1 == 0) ? "C0" : "C"; //used C0 if is value is int , C if is float
         string formattedAmount = value.ToString(currencyFormat, LocalFormat);
-        //temp wa if number has 0 at the end it will not show in string
-        if (formattedAmount.Contains(".") && formattedAmount.EndsWith('0'))
+        //temp wa if number has 0 at the end it will not show in string: only the decimals' zeros go,
+        //and the separator with them when no decimal is left, e.g. "$2.50" shows "$2.5" and "$2.00" "$2"
+        if (formattedAmount.Contains(LocalFormat.CurrencyDecimalSeparator) && formattedAmount.EndsWith('0'))
         {
-            formattedAmount = formattedAmount.TrimEnd('0');
+            formattedAmount = formattedAmount.TrimEnd('0').TrimEnd(LocalFormat.CurrencyDecimalSeparator.ToCharArray());
         }
 
         return formattedAmount;

@@ -102,6 +102,10 @@ public class SettingsTests : IDisposable
 
         s = new PlayerSession("currencycode=GBP").Play();
         Assert.Equal("£1,000", s.Text("BalanceText"));
+
+        // A language whose amounts put the symbol first and group thousands with a period.
+        s = new PlayerSession("lang=nl&currencycode=EUR").Play();
+        Assert.Equal("€ 1.000", s.Text("BalanceText"));
     }
 
     [Fact]
