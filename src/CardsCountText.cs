@@ -14,9 +14,17 @@ public class CardsCountText : MonoBehaviour
     private void Awake()
     {
         text = GetComponent<LocalizedTextMeshPro>();
-        // Static event, so counts from any source update this text.
-        CardsCountController.OnChangeCardCount += (sender, count) => UpdateText(count);
+        // Static event, so counts from any source update this text. It outlives the scene, which is
+        // loaded again after each round, so OnDestroy leaves it.
+        CardsCountController.OnChangeCardCount += OnChangeCardCount;
     }
+
+    private void OnDestroy()
+    {
+        CardsCountController.OnChangeCardCount -= OnChangeCardCount;
+    }
+
+    private void OnChangeCardCount(object sender, int count) => UpdateText(count);
 
     private void Start()
     {

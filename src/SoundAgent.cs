@@ -97,6 +97,16 @@ public class SoundAgent : MonoBehaviour, IReferenceProvider, IReferenceRequest
         Singleton<AudioManager>.Instance.onAllowAudioSettings += AllowAuioSettings;
     }
 
+    public void OnDestroy()
+    {
+        // The AudioManager outlives the game scene, which is loaded again after each round.
+        Singleton<AudioManager>.UnsubscribeFromEvents(() =>
+        {
+            Singleton<AudioManager>.Instance.onAudioChanged -= OnAudioChanged;
+            Singleton<AudioManager>.Instance.onAllowAudioSettings -= AllowAuioSettings;
+        });
+    }
+
     /// <summary>
     /// Shows or hides the audio settings group and, when shown, restores the saved mute state
     /// without firing the toggle's listener; when hidden (no sound allowed), keeps every sound muted.
@@ -110,8 +120,8 @@ public class SoundAgent : MonoBehaviour, IReferenceProvider, IReferenceRequest
             bool isGameSoundsToggleOn = PlayerPrefs.GetInt("GameSoundsState", 1) == 1;
             bool isAmbienceToggleOn = PlayerPrefs.GetInt("MusicState", 1) == 1;
             _volumeToggleTag?.target.SetIsOnWithoutNotify(isVolumeToggleOn);
-            // AddListener runs on every call with allow true, so repeated calls add duplicate
-            // ChangeVolumeState listeners.
+            // Removed first, so repeated calls with allow true keep a single ChangeVolumeState listener.
+            _volumeToggleTag?.target.onValueChanged.RemoveListener(ChangeVolumeState);
             _volumeToggleTag?.target.onValueChanged.AddListener(ChangeVolumeState);
             ChangeVolumeState(isVolumeToggleOn);
         }
