@@ -186,7 +186,7 @@ public class AudioManager : Singleton<AudioManager>
             throw new Exception(error);
         }
 
-        if(!isRepeating)
+        if(!isRepeating && audioSources[clipToPlay.ToString()] != null)
         {
             // A call without isRepeating forces loop off on the shared source, and the loop
             // setting stays changed for later calls.

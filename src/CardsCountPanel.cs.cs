@@ -73,7 +73,7 @@ public class CardsCountPanel : MonoBehaviour
         gameObjectsState.Clear();
         foreach (var item in UIToHideWhenActive)
         {
-            var state = item.activeInHierarchy;
+            var state = item.activeSelf;
             gameObjectsState.Add(item.name, state);
         }
     }

@@ -21,19 +21,27 @@ public class SettingsToggle : MonoBehaviour
     {
         toggle = GetComponent<Toggle>();
         
-        toggle.onValueChanged.AddListener((bool value) => {
-            if (value)
-            {
-                SwitchOn();
-            }
-            else
-            {
-                SwitchOff();
-            }
-        });
+        toggle.onValueChanged.AddListener(OnValueChanged);
 
         // The listener fires only on changes, so the current state is applied once here.
         if (toggle.isOn)
+        {
+            SwitchOn();
+        }
+        else
+        {
+            SwitchOff();
+        }
+    }
+
+    private void OnDisable()
+    {
+        toggle.onValueChanged.RemoveListener(OnValueChanged);
+    }
+
+    private void OnValueChanged(bool value)
+    {
+        if (value)
         {
             SwitchOn();
         }

@@ -21,8 +21,9 @@ public class StrengthMeter : MonoBehaviour, IReferenceRequest
 	public void Show()
 	{
 		showing = true;
-		// Marked as showing even if the feature is off, so turning the feature on later shows it.
-		gameObject.SetActive(_strengthMeterFeature.enabled);
+		// Marked as showing even if the feature is off or unavailable, so turning the feature on later
+		// shows it.
+		gameObject.SetActive(_strengthMeterFeature.enabled && _strengthMeterFeature.avalible);
 	}
 	
 	public void Hide()

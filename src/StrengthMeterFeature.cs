@@ -26,8 +26,7 @@ public class StrengthMeterFeature : IReferenceProvider, IInitialize
 		{
 			// The field is assigned before listeners run, so they read the new value.
 			_onAvalibleChanged?.Invoke(_avalible = value);
-			if(!value)
-				_onEnabledChanged?.Invoke(false);
+			_onEnabledChanged?.Invoke(enabled && value);
 		}
 	}
 
