@@ -111,6 +111,24 @@ public class SettingsTests : IDisposable
 
         s = new PlayerSession("currencycode=GBP").Play();
         Assert.Equal("£1,000", s.Text("BalanceText"));
+
+        // A language whose amounts put the symbol first and group thousands with a period.
+        s = new PlayerSession("lang=nl&currencycode=EUR").Play();
+        Assert.Equal("€ 1.000", s.Text("BalanceText"));
+    }
+
+    [Fact]
+    public void TheTableLoadedAgainAfterARoundLeavesNoDestroyedObjectOnTheCardCountOrSoundEvents()
+    {
+        PlayerSession s = Dealt(new PlayerSession().Play());
+        GameObject table = s.Find("Table");
+        s.Run("wait 1", "click CheckButton", "wait 4", "click CheckButton", "wait 4", "click CheckButton", "wait 6", "click FoldButton");
+        Assert.True(s.Until(() => table == null && s.Active("Seat0Ante"), 60), s.Output);
+
+        AudioManager audio = Singleton<AudioManager>.Instance;
+        Delegate[] subscribers = CardsCountController.OnChangeCardCount.GetInvocationList()
+            .Concat(new[] { "onAudioChanged", "onAllowAudioSettings" }.SelectMany(e => ((Delegate)typeof(AudioManager).GetField(e, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio)).GetInvocationList())).ToArray();
+        Assert.DoesNotContain(subscribers, d => d.Target is UnityEngine.Object o && o == null);
     }
 
     [Fact]
