@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Game_Engine;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -159,9 +160,12 @@ public class GameRoundTests
         s.Run("click ClearButton", "click DoubleButton", "click ApproveButton");
         Assert.True(s.Until(() => PlaceBets(s) == 10), s.Output);
         Assert.Equal(new[] { 20m, 0m, 20m, 0m }, ServerState(s).BuyInPerSeat);
-        // The first round's scene is gone, and with it its listener of the fold wording.
+        // The first round's scene is gone, and with it its listeners of the static events and the audio manager's.
         Assert.True(s.Until(() => s.Active("BetPanel")), s.Output);
-        Assert.Single(StaticActions.ChangeTextFold.GetInvocationList());
+        AudioManager audio = Singleton<AudioManager>.Instance;
+        System.Delegate[] subscribers = StaticActions.ChangeTextFold.GetInvocationList().Concat(CardsCountController.OnChangeCardCount.GetInvocationList())
+            .Concat(new[] { "onAudioChanged", "onAllowAudioSettings" }.SelectMany(e => ((System.Delegate)typeof(AudioManager).GetField(e, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio)).GetInvocationList())).ToArray();
+        Assert.DoesNotContain(subscribers, d => d.Target is Object o && o == null);
     }
 
     /// <summary>

@@ -118,20 +118,6 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
-    public void TheTableLoadedAgainAfterARoundLeavesNoDestroyedObjectOnTheCardCountOrSoundEvents()
-    {
-        PlayerSession s = Dealt(new PlayerSession().Play());
-        GameObject table = s.Find("Table");
-        s.Run("wait 1", "click CheckButton", "wait 4", "click CheckButton", "wait 4", "click CheckButton", "wait 6", "click FoldButton");
-        Assert.True(s.Until(() => table == null && s.Active("Seat0Ante"), 60), s.Output);
-
-        AudioManager audio = Singleton<AudioManager>.Instance;
-        Delegate[] subscribers = CardsCountController.OnChangeCardCount.GetInvocationList()
-            .Concat(new[] { "onAudioChanged", "onAllowAudioSettings" }.SelectMany(e => ((Delegate)typeof(AudioManager).GetField(e, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio)).GetInvocationList())).ToArray();
-        Assert.DoesNotContain(subscribers, d => d.Target is UnityEngine.Object o && o == null);
-    }
-
-    [Fact]
     public void SettingsTabsRetitleTheClickOutsideClosesAndLinksGoToThePage()
     {
         // The load game answer's home comes before the page address's.
