@@ -49,15 +49,16 @@ public class FirstSideBetStageController : WalkthroughStageController
     void SubsribeToEvents()
     {
         // Seat buttons are collected and subscribed once; later enables reuse the cached array
-        // without subscribing again.
+        // and subscribe its buttons again, since disable removed them.
         if (seatButtons == null) SetSeatButtons();
+        else foreach (var button in seatButtons) button.onClick.AddListener(OnSeatButtonClick);
         Menu.OnSideBetChanged += OnSideBetChanged;
     }
 
     void UnsubsribeToButtons()
     {
-        // Seat button listeners are removed on disable, but because the array stays cached,
-        // re-enabling does not add them back.
+        // Seat button listeners are removed on disable; the array stays cached and re-enabling
+        // adds them back.
         if (seatButtons != null) foreach (var button in seatButtons) button.onClick.RemoveListener(OnSeatButtonClick);
         if (null != Menu) Menu.OnSideBetChanged -= OnSideBetChanged;
     }

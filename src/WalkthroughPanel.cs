@@ -115,8 +115,9 @@ public class WalkthroughPanel : MonoBehaviour
             // game object isn't active, so not affected by update function in coroutines
             transform.position = panelPos;
             // Coroutines cannot run on an inactive object, so the end state is applied instantly
-            // instead.
+            // instead, and marked finished for WaitAnimationEnd.
             RectTransform.sizeDelta = panelSize;
+            finishedPanel = true;
         }
     }
 
@@ -172,6 +173,7 @@ public class WalkthroughPanel : MonoBehaviour
             //no animation
             arrowRectTransform.position = arrowPos;
             arrowRectTransform.localRotation = arrowRot;
+            finishedArrow = true;
         }
     }
 

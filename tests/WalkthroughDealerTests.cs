@@ -27,6 +27,25 @@ public class WalkthroughDealerTests : IDisposable
     }
 
     [Fact]
+    public void TheTourGoesOnAfterItsToggleOrItsSideBetStageIsSwitchedOffAndOnAgain()
+    {
+        PlayerSession s = new PlayerSession();
+        s.Run("wait 6", "click TutorialButton", "wait 3", "click NextStepButton", "wait 2");
+        // The panel and arrow of "Cards in hand", redrawn while hidden, are done moving at once.
+        s.Run("toggle WalkthroughToggle off", "toggle WalkthroughToggle on");
+        Assert.Equal("Cards in hand", s.Text("WalkthroughTitle").Trim());
+        Assert.False(s.Find("WalkthroughPanel").GetComponent<WalkthroughPanel>().WaitAnimationEnd().MoveNext());
+
+        s.Run("click CardsCountDoneButton", "click NextStepButton", "click Seat0Ante", "click SideBetsOpenButton", "wait 2");
+        Assert.Equal("2 BET", s.Text("WalkthroughTitle").Trim());
+        GameObject stage = s.Find("FirstSideBetStage");
+        stage.SetActive(false);
+        stage.SetActive(true);
+        s.Run("click TwoBetSeat0Button", "wait 2");
+        Assert.Equal("Side bet placed", s.Text("WalkthroughTitle").Trim());
+    }
+
+    [Fact]
     public void DealerReactsToTheBuyInAndTheDealAndStaysOffAfterTheNextRound()
     {
         PlayerSession s = new PlayerSession().Play();
