@@ -18,9 +18,7 @@ public class WalkthroughToggle : MonoBehaviour
         {
             if (_walkthroughEnabled != value)
             {
-                _walkthroughEnabled = value;
-                // The setter already changed the field, so the inner equality check stops this
-                // from recursing or invoking twice.
+                // The handler changes the field and raises the change event once.
                 OnToggleValueChanged(value);
             }
         }
@@ -56,7 +54,7 @@ public class WalkthroughToggle : MonoBehaviour
     {
         if (WalkthroughEnabled != on)
         {
-            WalkthroughEnabled = on;
+            _walkthroughEnabled = on;
             onValuesChanged?.Invoke(on);
         }
     }

@@ -122,6 +122,25 @@ public class ClientLogicTests
     }
 
     [Fact]
+    public void TheWalkthroughSwitchedOnInCodeTellsItsListeners()
+    {
+        List<bool> told = new List<bool>();
+        System.Action<bool> listener = told.Add;
+        WalkthroughToggle.onValuesChanged += listener;
+        try
+        {
+            bool before = WalkthroughToggle.WalkthroughEnabled;
+            WalkthroughToggle.WalkthroughEnabled = !before;
+            WalkthroughToggle.WalkthroughEnabled = before;
+            Assert.Equal(new[] { !before, before }, told);
+        }
+        finally
+        {
+            WalkthroughToggle.onValuesChanged -= listener;
+        }
+    }
+
+    [Fact]
     public void UrlGeneratorBuildsClientEndpointsAndKeepsOneWhenUpdatedWithNull()
     {
         URLGenerator urls = new URLGenerator("https://localhost:44305/");
