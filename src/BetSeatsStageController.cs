@@ -58,6 +58,12 @@ public class BetSeatsStageController : WalkthroughStageController
         inSecondBet = true;
     }
 
+    private void OnDestroy()
+    {
+        UnsubFromSeats();
+        buyInManager.onPreAnte -= OnPreAnte;
+    }
+
     private void UnsubFromSeats()
     {
         foreach (var s in allSeats.seats)
