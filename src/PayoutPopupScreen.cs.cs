@@ -4,13 +4,13 @@ using UnityEngine;
 public class PayoutPopupScreen : MonoBehaviour, IPopupScreen
 {
     /// <summary>
-    /// Starts as true and is never set back to false, because Hide doesn't clear it.
+    /// Starts as true; Hide clears it and Show sets it.
     /// </summary>
     public bool showing { get; private set; } = true;
 
     public virtual void Hide()
     {
-        // Only deactivates the object; the showing flag is left unchanged.
+        showing = false;
         gameObject.SetActive(false);
     }
 

@@ -16,6 +16,9 @@ public class PopUpController : MonoBehaviour, IPopUpLogic
     {
         // Must be active before StartCoroutine, since coroutines cannot start on inactive objects.
         gameObject.SetActive(true);
+        // Stops a close still running, which would otherwise shrink and deactivate the reopened
+        // pop-up.
+        StopAllCoroutines();
         StartCoroutine(OpenAnimation());
         // GetComponentsInChildren includes this object, hence the Equals check. Inactive children
         // are skipped.
@@ -29,7 +32,8 @@ public class PopUpController : MonoBehaviour, IPopUpLogic
     }
     public void Close()
     {
-        // Starting a close while an open is running leaves two coroutines fighting over the scale.
+        // Stops an open still running, so two coroutines never fight over the scale.
+        StopAllCoroutines();
         StartCoroutine(CloseAnimation());
         var behaviours = GetComponentsInChildren<IPopUpLogic>();
 
@@ -66,8 +70,6 @@ public class PopUpController : MonoBehaviour, IPopUpLogic
         }
 
         transform.localScale = minSize;
-        // Deactivation stops all coroutines on this object, including any open that is still
-        // running.
         gameObject.SetActive(false);
     }
 }

@@ -27,10 +27,13 @@ public class PopUpTextElement : MonoBehaviour, IPopUpLogic
 
     public void Open()
     {
+        // Stops a running fade, so two never write alpha at once.
+        StopAllCoroutines();
         StartCoroutine(LerpAlpha(startAlpha / 255f, maxAlpha / 255f));
     }
     public void Close()
     {
+        StopAllCoroutines();
         StartCoroutine(LerpAlpha(maxAlpha / 255f, startAlpha / 255f));
     }
 

@@ -55,6 +55,17 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
+    public void APopupReopenedWhileItClosesStaysOpenAndAClosedPayoutPopupIsNotShowing()
+    {
+        PlayerSession s = new PlayerSession().Play();
+        s.Run("click PayoutTablesButton", "click PayoutTablesCloseButton");
+        Assert.False(s.Find("PayoutTablesPopup").GetComponent<PayoutPopupScreen>().showing);
+        s.Run("click QualifyingHandsButton", "wait 2", "click QualifyingHandsCloseButton", "click QualifyingHandsButton", "wait 2");
+        Assert.True(s.Active("QualifyingHandsPopup"));
+        Assert.Equal(500f, s.Find("QualifyingHandsPopup").transform.localScale.x);
+    }
+
+    [Fact]
     public void FourColourCardsShowAtOnceAndStayChosenOnTheNextPageLoad()
     {
         PlayerSession s = Dealt(new PlayerSession().Play());
