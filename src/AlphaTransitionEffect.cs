@@ -33,14 +33,16 @@ public class AlphaTransitionEffect : MonoBehaviour
 	[ContextMenu("Transition to shown")]
 	public void TransitionToShown()
 	{
-		// Starting a new transition does not stop a running one; two opposite fades fighting never
-		// converge.
+		// Starting a new transition stops a running one, whose end callback then never fires; two
+		// opposite fades fighting would never converge.
+		this.StopAllCoroutines();
 		this.StartCoroutine(TransitionAlpha(1.0f, () => OnTransitionToShownEnd?.Invoke()));
 	}
 
 	[ContextMenu("Transition to hidden")]
 	public void TransitionToHidden()
 	{
+		this.StopAllCoroutines();
 		this.StartCoroutine(TransitionAlpha(0.0f, () => OnTransitionToHiddenEnd?.Invoke()));
 	}
 

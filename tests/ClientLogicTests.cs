@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using BaseCode;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
@@ -119,6 +120,29 @@ public class ClientLogicTests
         Assert.Equal(30, calculator.CalculateHandWin(1));
         Assert.Equal(20, calculator.CalculatePushWin(1));
         Assert.Equal(0, calculator.CalculateHandWin(0));
+    }
+
+    static void Frames(float seconds)
+    {
+        for (float t = 0; t < seconds; t += EngineHost.FrameTime) EngineHost.Frame();
+    }
+
+    [Fact]
+    public void AFadeStartedWhileTheOppositeFadeRunsReachesItsTargetAndReportsItsEnd()
+    {
+        AlphaTransitionEffect fade = new GameObject("Arrow").AddComponent<AlphaTransitionEffect>();
+        bool shown = false, hidden = false;
+        fade.OnTransitionToShownEnd += () => shown = true;
+        fade.OnTransitionToHiddenEnd += () => hidden = true;
+
+        fade.TransitionToHidden();
+        Frames(0.3f);
+        fade.TransitionToShown();
+        Frames(2);
+
+        Assert.Equal(1f, fade.GetComponent<CanvasGroup>().alpha);
+        Assert.True(shown);
+        Assert.False(hidden);
     }
 
     [Fact]
