@@ -109,10 +109,11 @@ public class ScreensSwitch : MonoBehaviour
         }
         else
         {
-            // Shifts the window forward by one slot.
+            // Shifts the window forward by one slot: the old mid and right become left and mid, and
+            // right takes the next sprite.
             activeScreensArr[0] = activeScreensArr[1];
             activeScreensArr[1] = activeScreensArr[2];
-            activeScreensArr[2] = activeScreensArr[0].PreviousCircular(screensLinkedList);
+            activeScreensArr[2] = activeScreensArr[1].NextCircular(screensLinkedList);
         }
     }
 

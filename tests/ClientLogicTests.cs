@@ -146,6 +146,22 @@ public class ClientLogicTests
     }
 
     [Fact]
+    public void ExampleScreensMovedRightShowTheNextScreenOnTheRight()
+    {
+        GameObject screens = Wiring.Make("ExampleScreens", active: false);
+        Sprite[] sprites = { new Sprite { name = "1" }, new Sprite { name = "2" }, new Sprite { name = "3" }, new Sprite { name = "4" } };
+        Image[] images = { new GameObject("Left").AddComponent<Image>(), new GameObject("Mid").AddComponent<Image>(), new GameObject("Right").AddComponent<Image>() };
+        ScreensSwitch screensSwitch = screens.AddComponent<ScreensSwitch>().Set("animDuration", 0.5f).Set("leftScreen", images[0]).Set("midScreen", images[1])
+            .Set("rightScreen", images[2]).Set("screenGlow", new GameObject("Glow").AddComponent<Image>()).Set("exampleScreenList", new List<Sprite>(sprites));
+        screens.SetActive(true);
+
+        screensSwitch.MoveScreensRight();
+        Frames(1);
+
+        Assert.Equal(new[] { "2", "3", "4" }, System.Array.ConvertAll(images, image => image.sprite.name));
+    }
+
+    [Fact]
     public void TheWalkthroughSwitchedOnInCodeTellsItsListeners()
     {
         List<bool> told = new List<bool>();
