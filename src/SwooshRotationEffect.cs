@@ -28,6 +28,9 @@ public class SwooshRotationEffect : MonoBehaviour
     float oldRotation, currentRotation;
     #endregion
     #region Unity functions
+    // Starts from the current angle, so the first frame is not taken for a crossing from 0.
+    private void Start() => SetRotations();
+
     private void Update()
     {
         // Plays on every left click regardless of rotation.
@@ -66,12 +69,13 @@ public class SwooshRotationEffect : MonoBehaviour
         switch (this.rotationTarget)
         {
             case RotationTarget.Half180:
-                // Euler angles here lie in 0 to 360, so this holds near 0 or 180; 179.95 fails,
-                // since the remainder is 179.95.
-                returnStatement = Mathf.Abs(this.currentRotation % 180) < 0.1f;
+                // Euler angles here lie in 0 to 360, so 0 or 180 was reached or crossed this frame
+                // when the old and the current angle lie in different halves.
+                returnStatement = (int)(this.oldRotation / 180) != (int)(this.currentRotation / 180);
                 break;
             case RotationTarget.Full360:
-                returnStatement = Mathf.Abs(this.currentRotation % 360) < 0.1f;
+                // Crossing 0 shows as a jump of more than half a turn, from near 360 to near 0 or back.
+                returnStatement = Mathf.Abs(this.currentRotation - this.oldRotation) > 180;
                 break;
         }
         return returnStatement;

@@ -55,6 +55,21 @@ public class SettingsTests : IDisposable
     }
 
     [Fact]
+    public void ARotationSteppingPastHalfATurnPlaysTheSwoosh()
+    {
+        PlayerSession s = new PlayerSession().Play();
+        SwooshRotationEffect swoosh = new GameObject("Swoosh").AddComponent<SwooshRotationEffect>();
+        FieldInfo axis = typeof(SwooshRotationEffect).GetField("rotationAxis", BindingFlags.NonPublic | BindingFlags.Instance);
+        axis.SetValue(swoosh, Enum.ToObject(axis.FieldType, 2)); // Z, turning to Half180
+        for (int angle = 0; angle < 190; angle += 7)
+        {
+            swoosh.transform.localEulerAngles = new Vector3(0, 0, angle);
+            EngineHost.Frame();
+        }
+        Assert.Contains("SwooshSound playing", s.Show());
+    }
+
+    [Fact]
     public void APopupReopenedWhileItClosesStaysOpenAndAClosedPayoutPopupIsNotShowing()
     {
         PlayerSession s = new PlayerSession().Play();
