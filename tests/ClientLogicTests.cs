@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using BaseCode;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("Engine")]
@@ -119,6 +120,64 @@ public class ClientLogicTests
         Assert.Equal(30, calculator.CalculateHandWin(1));
         Assert.Equal(20, calculator.CalculatePushWin(1));
         Assert.Equal(0, calculator.CalculateHandWin(0));
+    }
+
+    static void Frames(float seconds)
+    {
+        for (float t = 0; t < seconds; t += EngineHost.FrameTime) EngineHost.Frame();
+    }
+
+    [Fact]
+    public void AFadeStartedWhileTheOppositeFadeRunsReachesItsTargetAndReportsItsEnd()
+    {
+        AlphaTransitionEffect fade = new GameObject("Arrow").AddComponent<AlphaTransitionEffect>();
+        bool shown = false, hidden = false;
+        fade.OnTransitionToShownEnd += () => shown = true;
+        fade.OnTransitionToHiddenEnd += () => hidden = true;
+
+        fade.TransitionToHidden();
+        Frames(0.3f);
+        fade.TransitionToShown();
+        Frames(2);
+
+        Assert.Equal(1f, fade.GetComponent<CanvasGroup>().alpha);
+        Assert.True(shown);
+        Assert.False(hidden);
+    }
+
+    [Fact]
+    public void ExampleScreensMovedRightShowTheNextScreenOnTheRight()
+    {
+        GameObject screens = Wiring.Make("ExampleScreens", active: false);
+        Sprite[] sprites = { new Sprite { name = "1" }, new Sprite { name = "2" }, new Sprite { name = "3" }, new Sprite { name = "4" } };
+        Image[] images = { new GameObject("Left").AddComponent<Image>(), new GameObject("Mid").AddComponent<Image>(), new GameObject("Right").AddComponent<Image>() };
+        ScreensSwitch screensSwitch = screens.AddComponent<ScreensSwitch>().Set("animDuration", 0.5f).Set("leftScreen", images[0]).Set("midScreen", images[1])
+            .Set("rightScreen", images[2]).Set("screenGlow", new GameObject("Glow").AddComponent<Image>()).Set("exampleScreenList", new List<Sprite>(sprites));
+        screens.SetActive(true);
+
+        screensSwitch.MoveScreensRight();
+        Frames(1);
+
+        Assert.Equal(new[] { "2", "3", "4" }, System.Array.ConvertAll(images, image => image.sprite.name));
+    }
+
+    [Fact]
+    public void TheWalkthroughSwitchedOnInCodeTellsItsListeners()
+    {
+        List<bool> told = new List<bool>();
+        System.Action<bool> listener = told.Add;
+        WalkthroughToggle.onValuesChanged += listener;
+        try
+        {
+            bool before = WalkthroughToggle.WalkthroughEnabled;
+            WalkthroughToggle.WalkthroughEnabled = !before;
+            WalkthroughToggle.WalkthroughEnabled = before;
+            Assert.Equal(new[] { !before, before }, told);
+        }
+        finally
+        {
+            WalkthroughToggle.onValuesChanged -= listener;
+        }
     }
 
     [Fact]
