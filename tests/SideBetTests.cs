@@ -96,6 +96,24 @@ public class SideBetTests
     }
 
     /// <summary>
+    /// LoadGame's limits: 50 for the 2 BET, 500 for every other type.
+    /// </summary>
+    const string TwoBetLimit = "{\"PokerBetLevelLimits\":{\"BetMaxTotal\":2500,\"BetMinTotal\":0.1,\"BetLimits\":["
+        + "{\"TypeId\":1,\"MaxBet\":500},{\"TypeId\":2,\"MaxBet\":50},{\"TypeId\":3,\"MaxBet\":500},{\"TypeId\":4,\"MaxBet\":500},{\"TypeId\":5,\"MaxBet\":500}]}}";
+
+    [Fact]
+    public void ABetAllThatPlacesNothingLeavesNothingToUndo()
+    {
+        PlayerSession s = new PlayerSession("", "--load-game", TwoBetLimit).Play();
+        s.Run("toggle Stake10 on", "click CardsCountDoneButton", "click BuyAllButton", "click SideBetsOpenButton", "wait 2");
+        // At stake 10 the $50 on seat 1 is the 2 BET's limit, so bet all places nothing; at stake 1 a bet on seat 2 goes on.
+        Place(s, "TwoBetSeat0Button", "SideBetsBetAllButton", "NotificationButton", "SideBetsCloseButton");
+        s.Run("toggle Stake1 on", "click SideBetsOpenButton", "wait 2");
+        Assert.Equal(new[] { "$50", "$45", "$40" }, new[] { "TwoBetSeat1Button", "UndoSideBetButton", "UndoSideBetButton" }.Select(b => Total(s, b)));
+        Assert.DoesNotContain("Exception", s.Output);
+    }
+
+    /// <summary>
     /// Runs frames until the condition holds, noting each side-bet result the panel shows (once while it stays).
     /// </summary>
     static void Watch(PlayerSession s, List<string> shown, Func<bool> condition, float seconds = 30)

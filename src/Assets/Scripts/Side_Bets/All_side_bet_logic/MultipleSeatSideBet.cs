@@ -149,7 +149,8 @@ namespace Assets.Scripts.Side_Bets.All_side_bet_logic
             }
 
             // Index -1 because the action covers several seats. Only its type and amount are
-            // reused. An empty index list is still recorded.
+            // reused. With no bet placed nothing is recorded, so undo has no empty step to take.
+            if (indexes.Count == 0) return;
             var baseBetAction = GetBetAction(betManager.CurrentBet, -1);
             var betAllAction = new BetAllAction(baseBetAction.BetType, baseBetAction.BetAmount, indexes);
             sideBetHistory.PlaceBet(betAllAction);
