@@ -61,9 +61,9 @@ public class SideBetsResultsPanel : MonoBehaviour, IReferenceRequest
         // Needs ResolveReferences to have run first, because sideBetsManager is null until then.
         winTitleText.EnglishText = sideBetsManager.GetSideBetSO(sideBetId).betName;
         this.winText.EnglishText = "WIN {0}";
-        // Only the first ".0" is removed, so 5.0 gives "5X" but 2.05 gives "25X". The decimal
-        // string also follows the current culture.
-        this.winText.Format(multiplier.ToString().Replace(".0", "") + "X");
+        // Trailing zeros are dropped, so 5.00 gives "5X" and 2.05 stays "2.05X". The decimal
+        // string follows the current culture.
+        this.winText.Format(multiplier.ToString("G29") + "X");
         totalWinText.text = NumberLocalizationHelper.FormatNumberWithCurrencyCodeAndLocale(totalWin);
         // The winText parameter goes to the event-name label, not to the "WIN {0}" field that
         // shares its name.

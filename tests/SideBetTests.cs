@@ -171,6 +171,21 @@ public class SideBetTests
         Assert.Equal(new[] { new[] { 10m, 0, 0, 0 }, new[] { 0, 0, 10m, 0 }, new[] { 0, 10m, 0, 0, 0, 0, 10m, 0 }, new[] { 10m } }, ServerSideBets(s));
     }
 
+    [Fact]
+    public void AWinMultiplierWithAZeroAfterThePointShowsAsItIs()
+    {
+        JObject data = JObject.Parse(File.ReadAllText(Path.Combine(EngineHost.ResourcesPath, "SideBetPayouts.json")));
+        data["TwoBet"]["payouts"][0]["Multiplier"] = 2.05m;
+        string payouts = Path.Combine(Path.GetTempPath(), "SideBetPayouts-2.05.json");
+        File.WriteAllText(payouts, data.ToString());
+        PlayerSession s = new PlayerSession("cheatcode=305", "--payouts", payouts).Play();
+        s.Run("click CardsCountDoneButton", "click Seat0Ante", "click SideBetsOpenButton", "wait 2");
+        Place(s, "TwoBetSeat0Button", "SideBetsCloseButton", "ApproveButton");
+        List<string> shown = new List<string>();
+        Watch(s, shown, () => shown.Count > 0);
+        Assert.Equal("2 BET WIN 2.05X Pair $10.25", shown[0]);
+    }
+
     static string[] Rows(PlayerSession s, string holder) => s.Find(holder).GetComponentsInChildren<PayoutContainer>()
         .Select(row => row.transform.Find("Multiplier").GetComponent<TMP_Text>().text.Trim() + " " + row.transform.Find("Hand").GetComponent<TMP_Text>().text.Trim()).ToArray();
 
