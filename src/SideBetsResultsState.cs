@@ -199,17 +199,20 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
                     card.image.GetComponent<Canvas>().sortingOrder = DEALER_SHOWING_LAYER;
                 }
 
-                foreach (CardsContainer cardContainer in PlayerCardsContainers)
+                // This is a relative shift, not an absolute value, so it must be undone by the
+                // same amount. It runs for the first combo bet of the round only, as the restore
+                // after the loop runs once.
+                if (!changedSeatCanvas)
                 {
-                    foreach (CardContainer card in cardContainer.cardsVisuals)
+                    foreach (CardsContainer cardContainer in PlayerCardsContainers)
                     {
-                        var componentCanvas = card.GetComponent<Canvas>();
-                        // This is a relative shift, not an absolute value, so it must be undone by
-                        // the same amount. Running it for two combo bets in one round shifts the
-                        // cards twice, but the restore only runs once.
-                        componentCanvas.sortingOrder -= PLAYER_CARDS_HIDE_LAYER;
-                        var glowCanvas = card.transform.Find("Glow").GetComponent<Canvas>();
-                        glowCanvas.sortingOrder -= PLAYER_CARDS_HIDE_LAYER;
+                        foreach (CardContainer card in cardContainer.cardsVisuals)
+                        {
+                            var componentCanvas = card.GetComponent<Canvas>();
+                            componentCanvas.sortingOrder -= PLAYER_CARDS_HIDE_LAYER;
+                            var glowCanvas = card.transform.Find("Glow").GetComponent<Canvas>();
+                            glowCanvas.sortingOrder -= PLAYER_CARDS_HIDE_LAYER;
+                        }
                     }
                 }
                 changedSeatCanvas = true;

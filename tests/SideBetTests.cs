@@ -140,7 +140,10 @@ public class SideBetTests
         PlayerSession s = new PlayerSession("cheatcode=305").Play();
         s.Run("click CardsCountDoneButton", "click Seat0Ante", "click Seat2Ante", "click SideBetsOpenButton", "wait 2");
         Place(s, "TwoBetSeat0Button", "ThreeBetToggle", "ThreeBetSeat2Button", "ThreeCardComboToggle", "ComboLine1Button", "ComboLine6Button",
-            "NineCardComboBetToggle", "NineCardComboButton", "SideBetsCloseButton", "ApproveButton");
+            "NineCardComboBetToggle", "NineCardComboButton", "SideBetsCloseButton");
+        Canvas card = s.Find("Seat0Positions/card1Pos").GetComponent<Canvas>();
+        int layer = card.sortingOrder;
+        s.Run("click ApproveButton");
         List<string> shown = new List<string>();
         Act(s, shown, 0);
         Assert.Equal(new[] { "2 BET WIN 16X Pair $80", "3 BET WIN 2X Pair $10" }, shown);
@@ -156,6 +159,8 @@ public class SideBetTests
         Watch(s, shown, () => s.ServerSession.Calls.Contains("EndGame"), 60);
         Assert.Equal(new[] { "2 BET WIN 16X Pair $80", "3 BET WIN 2X Pair $10", "3 CARD COMBO lost", "3 CARD COMBO WIN 2X Pair $10", "9 CARD COMBO WIN 1.5X Flush $7.5" }, shown);
         Assert.Equal(new[] { "$107.5", "$1,042.5" }, new[] { s.Text("TotalWinText"), s.Text("BalanceText") });
+        // Both combo bets settled in one showing: the seats' cards are back on their layer.
+        Assert.Equal(layer, card.sortingOrder);
         Assert.Equal(1042.5m, s.ServerSession.Balance);
         Assert.Contains("[page] RoundEnded(NineSquarePoker, en, 107.50)", s.Page);
 
