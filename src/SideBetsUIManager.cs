@@ -74,12 +74,13 @@ public class SideBetsUIManager : MonoBehaviour, IReferenceRequest, IReferencePro
     }
 
     /// <summary>
-    /// Only a closed banner is re-snapped after a resolution change, because the hidden offset
-    /// depends on the background height. An open banner keeps its anchored position.
+    /// Only a closed banner that is not sliding is re-snapped after a resolution change, because
+    /// the hidden offset depends on the background height. An open or sliding banner keeps its
+    /// anchored position.
     /// </summary>
     private void OnResolutionChanged()
     {
-        if (!BannerOpen)
+        if (!BannerOpen && finishedAnimation)
         {
             HideBanner();
         }
@@ -100,9 +101,9 @@ public class SideBetsUIManager : MonoBehaviour, IReferenceRequest, IReferencePro
         if (banner == null) return;
 
         bannerShownPos = Vector2.zero;
-        // The hidden Y is the banner's world Y plus the background height, yet it is used as an
-        // anchored position.
-        bannerHiddenPos = new Vector2(0, banner.position.y + bannerBackground.rect.height);
+        // The hidden Y is the background height above the shown position, in anchored units, so
+        // recalculating it while the banner is hidden gives the same place.
+        bannerHiddenPos = new Vector2(0, bannerShownPos.y + bannerBackground.rect.height);
     }
 
     private void AddListenersToButtons()

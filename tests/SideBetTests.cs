@@ -113,6 +113,19 @@ public class SideBetTests
         Assert.DoesNotContain("Exception", s.Output);
     }
 
+    [Fact]
+    public void TheClosedBannerKeepsItsPlaceThroughScreenChanges()
+    {
+        PlayerSession s = new PlayerSession().Play();
+        RectTransform banner = (RectTransform)s.Find("SideBetsBanner").transform;
+        Vector2 hidden = banner.anchoredPosition;
+        Assert.Equal(new[] { hidden, hidden }, new[] { "1080 1920", "1920 1080" }.Select(size =>
+        {
+            s.Run("screen " + size);
+            return banner.anchoredPosition;
+        }));
+    }
+
     /// <summary>
     /// Runs frames until the condition holds, noting each side-bet result the panel shows (once while it stays).
     /// </summary>
