@@ -56,7 +56,7 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
         stakeScreens.OnChangedStake += OnCoinSizeChange;
     }
 
-    private void OnDisable()
+    protected virtual void OnDisable()
     {
         sideBetHistory.onUndoBet -= OnUndoBet;
         stakeScreens.OnChangedStake -= OnCoinSizeChange;

@@ -29,7 +29,9 @@ public class CallWhenToggleIsTrue : MonoBehaviour
             return;
         }
 
-        // Add a listener that gets called when the toggle's value changes
+        // Add a listener that gets called when the toggle's value changes; one that
+        // SetToggleStateWithoutEvent attached before Start is not added twice
+        toggle.onValueChanged.RemoveListener(OnToggleValueChanged);
         toggle.onValueChanged.AddListener(OnToggleValueChanged);
     }
 

@@ -64,6 +64,15 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
         StartCoroutine(DelayedStart());
     }
 
+    void OnDisable()
+    {
+        // ResetToggles adds the toggles' listeners again on the next enable.
+        foreach (GameObject toggle in toggles)
+        {
+            toggle.GetComponent<CallWhenToggleIsTrue>().onToggleTrue.RemoveAllListeners();
+        }
+    }
+
     IEnumerator DelayedStart()
     {
         // The short wait lets other objects resolve references before toggles read the side bet
@@ -92,8 +101,8 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
             {
                 toggleComponent.isOn = true;
             }
-            // A listener is added on every enable, so repeated enables make one toggle switch the
-            // table several times.
+            // A listener is added on every enable and removed on disable, so one toggle press
+            // switches the table once.
             callWhenToggleIsTrue.onToggleTrue.AddListener(() =>
             {
                 ChangeSideBetPayoutTable((int)sideBetID);

@@ -53,14 +53,20 @@ namespace Assets.Scripts.Side_Bets.All_side_bet_logic
                 }
             }
 
-            // When a seat is unbought, RefreshSideBets runs and drops that seat's stake once the
-            // round is complete.
-            seatContext.onSeatUnbought += OnSeatUnbought;
             seatsArrow = FindFirstObjectByType<SeatsArrow>();
         }
 
-        private void OnDisable()
+        protected override void OnEnable()
         {
+            base.OnEnable();
+            // When a seat is unbought, RefreshSideBets runs and drops that seat's stake once the
+            // round is complete. Paired with the unsubscribe in OnDisable.
+            seatContext.onSeatUnbought += OnSeatUnbought;
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
             seatContext.onSeatUnbought -= OnSeatUnbought;
         }
 

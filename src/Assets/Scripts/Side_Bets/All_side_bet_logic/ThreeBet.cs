@@ -37,8 +37,9 @@ namespace Assets.Scripts.Side_Bets.All_side_bet_logic
         protected override BetType betType { get { return BetType.THREE_BET; } }
         protected override string betName { get { return "3 BET"; } }
         
-        private void OnDisable()
+        protected override void OnDisable()
         {
+            base.OnDisable();
             // Tweens are stopped first, otherwise a running SmoothTransform would overwrite the
             // restored values on the next frame.
             StopAllCoroutines();

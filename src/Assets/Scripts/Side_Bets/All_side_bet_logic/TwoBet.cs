@@ -33,8 +33,9 @@ namespace Assets.Scripts.Side_Bets.All_side_bet_logic
         protected override BetType betType { get { return BetType.TWO_BET; } }
         protected override string betName { get { return "2 BET;"; } }
 
-        private void OnDisable()
+        protected override void OnDisable()
         {
+            base.OnDisable();
             StopAllCoroutines();
 
             foreach (var seatcontext in seatContext.seats)
