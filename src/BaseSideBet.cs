@@ -106,8 +106,8 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
     public virtual void RemoveBetFromTotal(int index, decimal? betTotal = null)
     {
         // Null removes the whole stake. With SideBets[1] = 10, removing 4 leaves 6 and redraws;
-        // null leaves 0 and zeroes the container.
-        decimal amount = betTotal ?? SideBets[index];
+        // null leaves 0 and zeroes the container. No more than the stake is removed.
+        decimal amount = Math.Min(betTotal ?? SideBets[index], SideBets[index]);
         betManager.RemoveSideBetFromTotal(amount);
         SideBets[index] -= amount;
         if (SideBets[index] == 0)

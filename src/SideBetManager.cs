@@ -41,9 +41,8 @@ public class SideBetManager : MonoBehaviour, IReferenceProvider, IReferenceReque
     {
         foreach(SideBetData sidebet in e.SideBets)
         {
-            // First throws when no SideBetSO has the saved id, so the null check below never
-            // catches a missing asset.
-            SideBetSO tempSideBet = sideBets.First(a => a.id == sidebet.BetId);
+            // A saved id with no SideBetSO gives null, and the check below skips it.
+            SideBetSO tempSideBet = sideBets.FirstOrDefault(a => a.id == sidebet.BetId);
             if (tempSideBet != null && sidebet.Bets != null)
             {
                 for (int i = 0; i < sidebet.Bets.Length; i++)
@@ -183,9 +182,8 @@ public class SideBetManager : MonoBehaviour, IReferenceProvider, IReferenceReque
             }
             else
             {
-                // The first side bet for a state only creates an empty list and is not added to
-                // it; only later ones with the same state end up in the list.
-                stateToResolveSideBet.Add(state, new ());
+                // The first side bet for a state starts its list.
+                stateToResolveSideBet.Add(state, new () { sideBet });
             }
         }
     }

@@ -31,7 +31,7 @@ namespace Assets.Scripts.Side_Bets.All_side_bet_logic
         private const int CARDS_USED = 2;
 
         protected override BetType betType { get { return BetType.TWO_BET; } }
-        protected override string betName { get { return "2 BET;"; } }
+        protected override string betName { get { return "2 BET"; } }
 
         protected override void OnDisable()
         {
@@ -68,11 +68,11 @@ namespace Assets.Scripts.Side_Bets.All_side_bet_logic
                     }
 
 
-                    // Offsets are added to the current values. Example: scale 1 becomes 1.3 at
-                    // positions 0–1 and 0.9 from position 2 on. Entering twice without an exit
-                    // stacks the offsets.
-                    Vector3 newScale = card.localScale + new Vector3(seatcontext.CardContainer.playerCardsPositions.IndexOf(t) < CARDS_USED ? USED_CARDS_SCALE : UNUSED_CARDS_SCALE, seatcontext.CardContainer.playerCardsPositions.IndexOf(t) < CARDS_USED ? USED_CARDS_SCALE : UNUSED_CARDS_SCALE, 0);
-                    Vector3 newPose = card.localPosition + new Vector3(0, seatcontext.CardContainer.playerCardsPositions.IndexOf(t) < CARDS_USED ? USED_CARDS_Y : UNUSED_CARDS_Y, 0);
+                    // Offsets are added to the recorded original values. Example: scale 1 becomes
+                    // 1.3 at positions 0–1 and 0.9 from position 2 on. Entering twice without an
+                    // exit reaches the same layout.
+                    Vector3 newScale = originalScales[card] + new Vector3(seatcontext.CardContainer.playerCardsPositions.IndexOf(t) < CARDS_USED ? USED_CARDS_SCALE : UNUSED_CARDS_SCALE, seatcontext.CardContainer.playerCardsPositions.IndexOf(t) < CARDS_USED ? USED_CARDS_SCALE : UNUSED_CARDS_SCALE, 0);
+                    Vector3 newPose = originalPositions[card] + new Vector3(0, seatcontext.CardContainer.playerCardsPositions.IndexOf(t) < CARDS_USED ? USED_CARDS_Y : UNUSED_CARDS_Y, 0);
 
                     if (this.gameObject.activeSelf || this.gameObject.activeInHierarchy)
                     {
