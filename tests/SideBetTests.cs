@@ -96,6 +96,37 @@ public class SideBetTests
     }
 
     /// <summary>
+    /// LoadGame's limits: 50 for the 2 BET, 500 for every other type.
+    /// </summary>
+    const string TwoBetLimit = "{\"PokerBetLevelLimits\":{\"BetMaxTotal\":2500,\"BetMinTotal\":0.1,\"BetLimits\":["
+        + "{\"TypeId\":1,\"MaxBet\":500},{\"TypeId\":2,\"MaxBet\":50},{\"TypeId\":3,\"MaxBet\":500},{\"TypeId\":4,\"MaxBet\":500},{\"TypeId\":5,\"MaxBet\":500}]}}";
+
+    [Fact]
+    public void ABetAllThatPlacesNothingLeavesNothingToUndo()
+    {
+        PlayerSession s = new PlayerSession("", "--load-game", TwoBetLimit).Play();
+        s.Run("toggle Stake10 on", "click CardsCountDoneButton", "click BuyAllButton", "click SideBetsOpenButton", "wait 2");
+        // At stake 10 the $50 on seat 1 is the 2 BET's limit, so bet all places nothing; at stake 1 a bet on seat 2 goes on.
+        Place(s, "TwoBetSeat0Button", "SideBetsBetAllButton", "NotificationButton", "SideBetsCloseButton");
+        s.Run("toggle Stake1 on", "click SideBetsOpenButton", "wait 2");
+        Assert.Equal(new[] { "$50", "$45", "$40" }, new[] { "TwoBetSeat1Button", "UndoSideBetButton", "UndoSideBetButton" }.Select(b => Total(s, b)));
+        Assert.DoesNotContain("Exception", s.Output);
+    }
+
+    [Fact]
+    public void TheClosedBannerKeepsItsPlaceThroughScreenChanges()
+    {
+        PlayerSession s = new PlayerSession().Play();
+        RectTransform banner = (RectTransform)s.Find("SideBetsBanner").transform;
+        Vector2 hidden = banner.anchoredPosition;
+        Assert.Equal(new[] { hidden, hidden }, new[] { "1080 1920", "1920 1080" }.Select(size =>
+        {
+            s.Run("screen " + size);
+            return banner.anchoredPosition;
+        }));
+    }
+
+    /// <summary>
     /// Runs frames until the condition holds, noting each side-bet result the panel shows (once while it stays).
     /// </summary>
     static void Watch(PlayerSession s, List<string> shown, Func<bool> condition, float seconds = 30)
@@ -122,7 +153,10 @@ public class SideBetTests
         PlayerSession s = new PlayerSession("cheatcode=305").Play();
         s.Run("click CardsCountDoneButton", "click Seat0Ante", "click Seat2Ante", "click SideBetsOpenButton", "wait 2");
         Place(s, "TwoBetSeat0Button", "ThreeBetToggle", "ThreeBetSeat2Button", "ThreeCardComboToggle", "ComboLine1Button", "ComboLine6Button",
-            "NineCardComboBetToggle", "NineCardComboButton", "SideBetsCloseButton", "ApproveButton");
+            "NineCardComboBetToggle", "NineCardComboButton", "SideBetsCloseButton");
+        Canvas card = s.Find("Seat0Positions/card1Pos").GetComponent<Canvas>();
+        int layer = card.sortingOrder;
+        s.Run("click ApproveButton");
         List<string> shown = new List<string>();
         Act(s, shown, 0);
         Assert.Equal(new[] { "2 BET WIN 16X Pair $80", "3 BET WIN 2X Pair $10" }, shown);
@@ -138,6 +172,8 @@ public class SideBetTests
         Watch(s, shown, () => s.ServerSession.Calls.Contains("EndGame"), 60);
         Assert.Equal(new[] { "2 BET WIN 16X Pair $80", "3 BET WIN 2X Pair $10", "3 CARD COMBO lost", "3 CARD COMBO WIN 2X Pair $10", "9 CARD COMBO WIN 1.5X Flush $7.5" }, shown);
         Assert.Equal(new[] { "$107.5", "$1,042.5" }, new[] { s.Text("TotalWinText"), s.Text("BalanceText") });
+        // Both combo bets settled in one showing: the seats' cards are back on their layer.
+        Assert.Equal(layer, card.sortingOrder);
         Assert.Equal(1042.5m, s.ServerSession.Balance);
         Assert.Contains("[page] RoundEnded(NineSquarePoker, en, 107.50)", s.Page);
 
@@ -151,6 +187,21 @@ public class SideBetTests
         s.Run("click ApproveButton");
         Assert.True(s.Until(() => s.ServerSession.LastAnswer.Ticket.Id != ticket), s.Output);
         Assert.Equal(new[] { new[] { 10m, 0, 0, 0 }, new[] { 0, 0, 10m, 0 }, new[] { 0, 10m, 0, 0, 0, 0, 10m, 0 }, new[] { 10m } }, ServerSideBets(s));
+    }
+
+    [Fact]
+    public void AWinMultiplierWithAZeroAfterThePointShowsAsItIs()
+    {
+        JObject data = JObject.Parse(File.ReadAllText(Path.Combine(EngineHost.ResourcesPath, "SideBetPayouts.json")));
+        data["TwoBet"]["payouts"][0]["Multiplier"] = 2.05m;
+        string payouts = Path.Combine(Path.GetTempPath(), "SideBetPayouts-2.05.json");
+        File.WriteAllText(payouts, data.ToString());
+        PlayerSession s = new PlayerSession("cheatcode=305", "--payouts", payouts).Play();
+        s.Run("click CardsCountDoneButton", "click Seat0Ante", "click SideBetsOpenButton", "wait 2");
+        Place(s, "TwoBetSeat0Button", "SideBetsCloseButton", "ApproveButton");
+        List<string> shown = new List<string>();
+        Watch(s, shown, () => shown.Count > 0);
+        Assert.Equal("2 BET WIN 2.05X Pair $10.25", shown[0]);
     }
 
     static string[] Rows(PlayerSession s, string holder) => s.Find(holder).GetComponentsInChildren<PayoutContainer>()
