@@ -186,14 +186,7 @@ public class PlayerResultPanel : BaseResultPanel
 
     public void DisplayPush(string cardsString, int seatNum)
     {
-        pushPanelText.EnglishText = "Seat: {0}";
-        pushPanelText.Format((seatNum + 1).ToString());
-        this.gameObject.SetActive(true);
-        for (int i = 0; i < playerPanelResults.Length; i++)
-        {
-            playerPanelResults[i].SetActive(false);
-        }
-        playerPanelResults[(int)ResultType.Push].SetActive(true);
+        DisplayPush(cardsString, new[] { seatNum });
     }
     /// <summary>
     /// Seat list as in DisplayLose. When exactly SEATS_COUNT seats are given, "All Seats" is shown

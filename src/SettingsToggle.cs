@@ -24,14 +24,7 @@ public class SettingsToggle : MonoBehaviour
         toggle.onValueChanged.AddListener(OnValueChanged);
 
         // The listener fires only on changes, so the current state is applied once here.
-        if (toggle.isOn)
-        {
-            SwitchOn();
-        }
-        else
-        {
-            SwitchOff();
-        }
+        OnValueChanged(toggle.isOn);
     }
 
     private void OnDisable()
