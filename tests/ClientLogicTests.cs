@@ -122,10 +122,7 @@ public class ClientLogicTests
         Assert.Equal(0, calculator.CalculateHandWin(0));
     }
 
-    static void Frames(float seconds)
-    {
-        for (float t = 0; t < seconds; t += EngineHost.FrameTime) EngineHost.Frame();
-    }
+    readonly Commands player = new Commands(System.IO.TextWriter.Null);
 
     [Fact]
     public void AFadeStartedWhileTheOppositeFadeRunsReachesItsTargetAndReportsItsEnd()
@@ -136,9 +133,9 @@ public class ClientLogicTests
         fade.OnTransitionToHiddenEnd += () => hidden = true;
 
         fade.TransitionToHidden();
-        Frames(0.3f);
+        player.Wait(0.3f);
         fade.TransitionToShown();
-        Frames(2);
+        player.Wait(2);
 
         Assert.Equal(1f, fade.GetComponent<CanvasGroup>().alpha);
         Assert.True(shown);
@@ -156,7 +153,7 @@ public class ClientLogicTests
         screens.SetActive(true);
 
         screensSwitch.MoveScreensRight();
-        Frames(1);
+        player.Wait(1);
 
         Assert.Equal(new[] { "2", "3", "4" }, System.Array.ConvertAll(images, image => image.sprite.name));
     }
