@@ -21,8 +21,8 @@ public class BetCalculator : MonoBehaviour
     /// This is static, so it is shared by every BetCalculator. ResetVariables sets it back to 5.
     /// </summary>
     public static decimal AnteBet { get; set; } = 5;
-    public decimal[] BetPerHand { get; private set; } = new decimal[4];
-    public decimal[] AnteAndBlindBets { get; private set; } = new decimal[4];
+    public decimal[] BetPerHand { get; private set; } = new decimal[Game_Engine.EngineStateData.SEATS_IN_GAME];
+    public decimal[] AnteAndBlindBets { get; private set; } = new decimal[Game_Engine.EngineStateData.SEATS_IN_GAME];
 
     public static decimal BuyInTotalBet { get; set; } = 0;
     public static decimal SideBetsTotalBet { get; set; } = 0;
@@ -34,8 +34,8 @@ public class BetCalculator : MonoBehaviour
         SideBetsTotalBet = 0;
         BetTotalBet = 0;
         AnteBet = 5;
-        AnteAndBlindBets = new decimal[4];
-        BetPerHand = new decimal[4];
+        AnteAndBlindBets = new decimal[Game_Engine.EngineStateData.SEATS_IN_GAME];
+        BetPerHand = new decimal[Game_Engine.EngineStateData.SEATS_IN_GAME];
 
     }
 

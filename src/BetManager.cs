@@ -195,7 +195,7 @@ public class BetManager : MonoBehaviour
     {
         // Prices four seats each adding the current chip to the existing buy-in before any ante is
         // placed.
-        decimal totalCost = CurrentBet * 4 + betCalculator.BuyInSum;
+        decimal totalCost = CurrentBet * EngineStateData.SEATS_IN_GAME + betCalculator.BuyInSum;
 
         if (!ValidateAnteSeatBet(totalCost * StakesScreen.CurStake))
         {
@@ -203,7 +203,7 @@ public class BetManager : MonoBehaviour
             return;
         }
         
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < EngineStateData.SEATS_IN_GAME; i++)
         {
             PlaceAnte(i);
         }
@@ -333,7 +333,7 @@ public class BetManager : MonoBehaviour
     public Queue<int> BuildQueue()
     {
         var queue = new Queue<int>();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < EngineStateData.SEATS_IN_GAME; i++)
         {
             if (betCalculator.HasBetInSeat(i))
             {

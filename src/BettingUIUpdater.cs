@@ -46,7 +46,7 @@ public class BettingUIUpdater : MonoBehaviour
 
     void Start()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Game_Engine.EngineStateData.SEATS_IN_GAME; i++)
         {
             SetSeatBetText(0, i);
         }
@@ -88,7 +88,7 @@ public class BettingUIUpdater : MonoBehaviour
 
     public void UpdateSeatsBuyInTexts()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Game_Engine.EngineStateData.SEATS_IN_GAME; i++)
         {
             // Displayed buy-in is the stake-free unit bet times the current stake, e.g. 5 units at
             // stake 0.2 shows 1.
@@ -98,7 +98,7 @@ public class BettingUIUpdater : MonoBehaviour
 
     public void UpdateSeatSpritesPostBuyIn(int currentSeat)
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Game_Engine.EngineStateData.SEATS_IN_GAME; i++)
         {
             if (!betCalculator.HasBetInSeat(i))
             {
@@ -159,7 +159,7 @@ public class BettingUIUpdater : MonoBehaviour
             {
                 allSeats.SeatWait(seat);
             }
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Game_Engine.EngineStateData.SEATS_IN_GAME; i++)
             {
                 if (!betCalculator.HasBetInSeat(i))
                 {
@@ -190,7 +190,7 @@ public class BettingUIUpdater : MonoBehaviour
     {
         allSeats.seats[index].Lose();
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Game_Engine.EngineStateData.SEATS_IN_GAME; i++)
         {
             if (i != index && allSeats.seats[i].isSeatActive)
             {
@@ -238,7 +238,7 @@ public class BettingUIUpdater : MonoBehaviour
     public void UpdateOnAnteBetsApproved()
     {
         allSeats.HideAllAddToBuyIn();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Game_Engine.EngineStateData.SEATS_IN_GAME; i++)
         {
             if (!betCalculator.HasBetInSeat(i))
             {
