@@ -339,7 +339,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 
 		for (int i = 0; i < PlayerHands.Length; i++)
 		{
-			if (gameSessionData.LastEngineState.SeatsWinState[i] == 2)
+			if (gameSessionData.LastEngineState.SeatsWinState[i] == (int)HAND_RESULT.PUSH)
 			{
 				pushingHandsIndexes.Add(i);
 			}
@@ -456,7 +456,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 
 		for (int i = 0; i < PlayerHands.Length; i++)
 		{
-			if (gameSessionData.LastEngineState.SeatsWinState[i] == 1)
+			if (gameSessionData.LastEngineState.SeatsWinState[i] == (int)HAND_RESULT.LOSE)
 			{
 				losingHandsIndexes.Add(i);
 			}
@@ -473,12 +473,12 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 	{
 		for (int i = 0; i < PlayerHands.Length; i++)
 		{
-			if (gameSessionData.LastEngineState.SeatsWinState[i] == 1)
+			if (gameSessionData.LastEngineState.SeatsWinState[i] == (int)HAND_RESULT.LOSE)
 			{
 				continue;
 			}
 
-			if (!processPush && gameSessionData.LastEngineState.SeatsWinState[i] == 2)
+			if (!processPush && gameSessionData.LastEngineState.SeatsWinState[i] == (int)HAND_RESULT.PUSH)
 			{
 				continue;
 			}
@@ -620,13 +620,13 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 		// exit waits still run.
 		switch (winner)
 		{
-			case 0:
+			case (int)HAND_RESULT.WIN:
 				yield return StartCoroutine(ProcessPlayerWin(playerIndex, handText));
 				break;
-			case 1:
+			case (int)HAND_RESULT.LOSE:
 				yield return StartCoroutine(ProcessDealerWin(playerIndex, handText));
 				break;
-			case 2:
+			case (int)HAND_RESULT.PUSH:
 				yield return StartCoroutine(ProcessPush(playerIndex, handText));
 				break;
 		}
