@@ -20,9 +20,9 @@ public class CardsFastSetter : MonoBehaviour
         }
         // The backs are set now and again after 0.1 s, so any sprite another script puts on these
         // cards in that time is overwritten.
-        StartCoroutine(MiSecWai());
+        StartCoroutine(SetBacksAgainAfterDelay());
     }
-    IEnumerator MiSecWai()
+    IEnumerator SetBacksAgainAfterDelay()
     {
         yield return new WaitForSeconds(0.1f);
         foreach (var item in OllCardsContainers)
