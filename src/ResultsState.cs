@@ -58,10 +58,10 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 			if (_playerHands == null)
 			{
 				_playerHands = new List<CardsContainer>();
-				GameObject[] array = GameObject.FindGameObjectsWithTag("Bet Holder");
-				foreach (GameObject gameObject in array)
+				GameObject[] holders = GameObject.FindGameObjectsWithTag("Bet Holder");
+				foreach (GameObject holder in holders)
 				{
-					_playerHands.Add(gameObject.GetComponent<CardsContainer>());
+					_playerHands.Add(holder.GetComponent<CardsContainer>());
 				}
 				_playerHands = (from c in _playerHands
 					orderby c.transform.GetSiblingIndex()
