@@ -36,16 +36,16 @@ public class AllSeatsContext : MonoBehaviour, IInitialize, IReferenceProvider, I
 
 	public void HideAllButtons()
 	{
-		foreach (var button in seats)
-			button.HideButtons();
+		foreach (var seat in seats)
+			seat.HideButtons();
 	}
 
 	public void ShowAllButtons()
 	{
 		// Seats not bought in stay hidden.
-		foreach (var button in seats)
-			if(button.isSeatActive)
-				button.ShowButtons();
+		foreach (var seat in seats)
+			if(seat.isSeatActive)
+				seat.ShowButtons();
 	}
 
 	public void RegisterReference(IReferenceHolder holder)

@@ -98,6 +98,6 @@ public class BetCalculator : MonoBehaviour
     /// <summary>
     /// This searches the scene, including inactive objects, on every call.
     /// </summary>
-    public static decimal GetMultiplierForBlind (int handInt) => GameObject.FindAnyObjectByType<GameSessionData>(FindObjectsInactive.Include).LastEngineState.BlindMultipliers[handInt];
+    public static decimal GetMultiplierForBlind (int seatIndex) => GameObject.FindAnyObjectByType<GameSessionData>(FindObjectsInactive.Include).LastEngineState.BlindMultipliers[seatIndex];
 
 }

@@ -350,15 +350,15 @@ public class BetManager : MonoBehaviour
     }
 
     //Adding and removing the sidebets from the total
-    public void AddSideBetToTotal(decimal anteBet)
+    public void AddSideBetToTotal(decimal sideBet)
     {
-        betCalculator.AddSideBet(anteBet);
+        betCalculator.AddSideBet(sideBet);
         uiUpdater.UpdateTotalBet();
     }
 
-    public void RemoveSideBetFromTotal(decimal anteBet)
+    public void RemoveSideBetFromTotal(decimal sideBet)
     {
-        betCalculator.RemoveSideBet(anteBet);
+        betCalculator.RemoveSideBet(sideBet);
         uiUpdater.UpdateTotalBet();
     }
 

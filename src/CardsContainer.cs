@@ -89,21 +89,21 @@ public class CardsContainer : MonoBehaviour
         AssignCards();
     }
 
-    public void AssignCardsToList(BaseCode.omahaPlayer p1)
+    public void AssignCardsToList(BaseCode.omahaPlayer player)
     {
         // Assumes the player holds at least as many cards as there are slots; fewer throws an
         // index error.
         assignedCards.Clear();
         for (int i = 0; i < playerCards.Count; i++)
         {
-            playerCards[i].sprite = cardsLoader.NormalCards.GetCardSprite(p1.Cards[i].ToString());
-            BaseCode.Card cardBackground = p1.Cards[i];
-            cardsVisuals[i].represent = cardBackground; 
-            assignedCards.Add(cardBackground);
+            playerCards[i].sprite = cardsLoader.NormalCards.GetCardSprite(player.Cards[i].ToString());
+            BaseCode.Card card = player.Cards[i];
+            cardsVisuals[i].represent = card; 
+            assignedCards.Add(card);
         }
 
         // Later single-card deals continue after the player's initial cards.
-        NextEmptyCardIndex = p1.Cards.Length;
+        NextEmptyCardIndex = player.Cards.Length;
     }
 
     public void RefereshCardsSprites()

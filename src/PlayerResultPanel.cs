@@ -192,18 +192,18 @@ public class PlayerResultPanel : BaseResultPanel
     /// Seat list as in DisplayLose. When exactly SEATS_COUNT seats are given, "All Seats" is shown
     /// with no numbers.
     /// </summary>
-    public void DisplayPush(string cardsString, params int[] losingSeats)
+    public void DisplayPush(string cardsString, params int[] pushingSeats)
     {
-        if (losingSeats.Length == 0)
+        if (pushingSeats.Length == 0)
         {
             return;
         }
-        if (losingSeats.Length == 1)
+        if (pushingSeats.Length == 1)
         {
             pushPanelText.EnglishText = "Seat: {0}";
-            pushPanelText.Format(string.Join(",", losingSeats.Select(a => a + 1)));
+            pushPanelText.Format(string.Join(",", pushingSeats.Select(a => a + 1)));
         }
-        else if (losingSeats.Length == SEATS_COUNT)
+        else if (pushingSeats.Length == SEATS_COUNT)
         {
             // No Format call happens here, because the text has no placeholder.
             pushPanelText.EnglishText = "All Seats";
@@ -211,7 +211,7 @@ public class PlayerResultPanel : BaseResultPanel
         else
         {
             pushPanelText.EnglishText = "Seats: {0}";
-            pushPanelText.Format(string.Join(",", losingSeats.Select(a => a + 1)));
+            pushPanelText.Format(string.Join(",", pushingSeats.Select(a => a + 1)));
         }
 
         this.gameObject.SetActive(true);
