@@ -22,8 +22,7 @@ public class CurrentSeatText : SeatChangeListener
     {
         // Any brace placeholder in message, such as "{seat}", becomes "{0}" so Format can fill it.
         string pattern = @"\{[^}]*\}";
-        string formating_message = Regex.Replace(message, pattern, "{0}");
-        Text.EnglishText = formating_message;
+        Text.EnglishText = Regex.Replace(message, pattern, "{0}");
         // seatIndex is zero-based and shown one-based, so index 0 displays as 1.
         Text.Format(seatIndex + 1);
     }

@@ -95,9 +95,7 @@ public class PlayerResultPanel : BaseResultPanel
 
     private decimal GetWinMultiplier(int seatNum)
     {
-        decimal multiplier = BetCalculator.GetMultiplierForBlind(seatNum);
-
-        return multiplier;
+        return BetCalculator.GetMultiplierForBlind(seatNum);
     }
 
     public void DisplayWin(int seatNum, decimal totalWin, string cardsString, string payString, BaseCode.Card[] playerCards)
