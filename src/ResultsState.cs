@@ -17,7 +17,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 	private const float CARD_LIFT_DISTANCE = 0.1f;
 	private const float CARD_LIFT_DURATION = 0.1f;
 
-	protected AllBetStatesContext referenceHolder;
+	protected AllBetStatesContext allBetStatesContext;
 	private BetManager betManager;
 	private BettingUIUpdater bettingUIUpdater;
 	private BetCalculator betCalculator;
@@ -79,7 +79,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 
 	private void Awake()
 	{
-		referenceHolder = Object.FindFirstObjectByType<AllBetStatesContext>(FindObjectsInactive.Include);
+		allBetStatesContext = Object.FindFirstObjectByType<AllBetStatesContext>(FindObjectsInactive.Include);
 		gameSessionData = Object.FindFirstObjectByType<GameSessionData>(FindObjectsInactive.Include);
 	}
 
@@ -117,7 +117,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 	{
 		Time.timeScale = CustomTimeScale;
 		seatsArrow.Disable();
-		referenceHolder.HandTextsDisplayer.UpdateHandTexts(referenceHolder.PlayerHands);
+		allBetStatesContext.HandTextsDisplayer.UpdateHandTexts(allBetStatesContext.PlayerHands);
 		yield return new WaitForSeconds(1f);
 		yield return stateController.ResolveSideBets();
 		HideObjects();
