@@ -17,7 +17,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 	private const float CARD_LIFT_DISTANCE = 0.1f;
 	private const float CARD_LIFT_DURATION = 0.1f;
 
-	protected AllBetStatesContext referenceHolder;
+	protected AllBetStatesContext allBetStatesContext;
 	private BetManager betManager;
 	private BettingUIUpdater bettingUIUpdater;
 	private BetCalculator betCalculator;
@@ -58,10 +58,10 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 			if (_playerHands == null)
 			{
 				_playerHands = new List<CardsContainer>();
-				GameObject[] array = GameObject.FindGameObjectsWithTag("Bet Holder");
-				foreach (GameObject gameObject in array)
+				GameObject[] holders = GameObject.FindGameObjectsWithTag("Bet Holder");
+				foreach (GameObject holder in holders)
 				{
-					_playerHands.Add(gameObject.GetComponent<CardsContainer>());
+					_playerHands.Add(holder.GetComponent<CardsContainer>());
 				}
 				_playerHands = (from c in _playerHands
 					orderby c.transform.GetSiblingIndex()
@@ -79,7 +79,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 
 	private void Awake()
 	{
-		referenceHolder = Object.FindFirstObjectByType<AllBetStatesContext>(FindObjectsInactive.Include);
+		allBetStatesContext = Object.FindFirstObjectByType<AllBetStatesContext>(FindObjectsInactive.Include);
 		gameSessionData = Object.FindFirstObjectByType<GameSessionData>(FindObjectsInactive.Include);
 	}
 
@@ -117,7 +117,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 	{
 		Time.timeScale = CustomTimeScale;
 		seatsArrow.Disable();
-		referenceHolder.HandTextsDisplayer.UpdateHandTexts(referenceHolder.PlayerHands);
+		allBetStatesContext.HandTextsDisplayer.UpdateHandTexts(allBetStatesContext.PlayerHands);
 		yield return new WaitForSeconds(1f);
 		yield return stateController.ResolveSideBets();
 		HideObjects();
@@ -339,7 +339,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 
 		for (int i = 0; i < PlayerHands.Length; i++)
 		{
-			if (gameSessionData.LastEngineState.SeatsWinState[i] == 2)
+			if (gameSessionData.LastEngineState.SeatsWinState[i] == (int)HAND_RESULT.PUSH)
 			{
 				pushingHandsIndexes.Add(i);
 			}
@@ -456,7 +456,7 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 
 		for (int i = 0; i < PlayerHands.Length; i++)
 		{
-			if (gameSessionData.LastEngineState.SeatsWinState[i] == 1)
+			if (gameSessionData.LastEngineState.SeatsWinState[i] == (int)HAND_RESULT.LOSE)
 			{
 				losingHandsIndexes.Add(i);
 			}
@@ -473,12 +473,12 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 	{
 		for (int i = 0; i < PlayerHands.Length; i++)
 		{
-			if (gameSessionData.LastEngineState.SeatsWinState[i] == 1)
+			if (gameSessionData.LastEngineState.SeatsWinState[i] == (int)HAND_RESULT.LOSE)
 			{
 				continue;
 			}
 
-			if (!processPush && gameSessionData.LastEngineState.SeatsWinState[i] == 2)
+			if (!processPush && gameSessionData.LastEngineState.SeatsWinState[i] == (int)HAND_RESULT.PUSH)
 			{
 				continue;
 			}
@@ -620,13 +620,13 @@ internal class ResultsState : BaseGameState, IReferenceRequest
 		// exit waits still run.
 		switch (winner)
 		{
-			case 0:
+			case (int)HAND_RESULT.WIN:
 				yield return StartCoroutine(ProcessPlayerWin(playerIndex, handText));
 				break;
-			case 1:
+			case (int)HAND_RESULT.LOSE:
 				yield return StartCoroutine(ProcessDealerWin(playerIndex, handText));
 				break;
-			case 2:
+			case (int)HAND_RESULT.PUSH:
 				yield return StartCoroutine(ProcessPush(playerIndex, handText));
 				break;
 		}
