@@ -54,7 +54,7 @@ public class LastGameOutcomeManager : Singleton<LastGameOutcomeManager>
     void OnGameSceneIsLoaded(Scene scene, LoadSceneMode mode)
     {
         // Only the scene at build index 1 counts as the game scene.
-        if (scene.buildIndex != 1)
+        if (scene.buildIndex != (int)SceneCode.GameScene)
         {
             return;
         }

@@ -128,7 +128,7 @@ public class LoadingScreen : MonoBehaviour
     private IEnumerator LoadGameAndThenAssets()
     {
         yield return StartCoroutine(AnimateSliderOverTime(0.5f, 0.5f));
-        StartCoroutine(LoadAsynchronously(1));
+        StartCoroutine(LoadAsynchronously((int)SceneCode.GameScene));
     }
     private IEnumerator EnableStartButtons()
     {
