@@ -91,9 +91,9 @@ public class LaunchGameData : EventArgs
 
     object Parse(Type dataType, string ValueToConvert)
     {
-        TypeConverter obj = TypeDescriptor.GetConverter(dataType);
+        TypeConverter converter = TypeDescriptor.GetConverter(dataType);
         // Invariant culture keeps number parsing the same whatever the browser locale is.
-        return obj.ConvertFromString(null, CultureInfo.InvariantCulture, ValueToConvert);
+        return converter.ConvertFromString(null, CultureInfo.InvariantCulture, ValueToConvert);
     }
 
     public string[] GetAllPropertiesStrings()

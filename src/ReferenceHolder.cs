@@ -80,23 +80,23 @@ public static class ReferenceHolderExtension
 	/// </summary>
 	public static void BuildMonoReference(this Transform transform, IReferenceHolder referenceHolder)
 	{
-		foreach (Transform obj in transform)
+		foreach (Transform child in transform)
 		{
-			bool inter = false;
+			bool childIsHolder = false;
 
-			foreach (var provider in obj.GetComponents<IReferenceProvider>())
+			foreach (var provider in child.GetComponents<IReferenceProvider>())
 			{
 				provider.RegisterReference(referenceHolder);
 
 				if (provider is IReferenceHolder)
 				{
-					inter = true;
+					childIsHolder = true;
 				}
 			}
 
-			if (inter == false)
+			if (childIsHolder == false)
 			{
-				obj.BuildMonoReference(referenceHolder);
+				child.BuildMonoReference(referenceHolder);
 			}
 		}
 	}
