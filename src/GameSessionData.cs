@@ -103,7 +103,7 @@ public class GameSessionData : MonoBehaviour
         if (string.IsNullOrEmpty(this.LaunchGameData.Lang))
             this.LaunchGameData.Lang = "en";
         if (string.IsNullOrEmpty(this.LaunchGameData.RgsUrl))
-            this.LaunchGameData.RgsUrl = $"{"https://games.example:44305"}";
+            this.LaunchGameData.RgsUrl = "https://games.example:44305";
     }
     #endregion
 }
