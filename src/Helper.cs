@@ -10,18 +10,18 @@ public static class Helper
     /// The duration is scaled by timeScale. With timeScale 0 the loop ends at once and the object
     /// jumps to b.
     /// </summary>
-    public static IEnumerator MoveFromTo(this Transform objectToMove, Vector3 a, Vector3 b, float speed, bool delay = true)
+    public static IEnumerator MoveFromTo(this Transform objectToMove, Vector3 a, Vector3 b, float duration, bool delay = true)
     {
-        speed *= Time.timeScale;
+        duration *= Time.timeScale;
         if (delay)
         {
 
             yield return new WaitForSeconds(0.2f);
         }
         float t = Time.time;
-        while (Time.time - t < speed)
+        while (Time.time - t < duration)
         {
-            float x = (Time.time - t) / speed;
+            float x = (Time.time - t) / duration;
             objectToMove.position = Vector3.Lerp(a, b, x);
             yield return null;
         }
@@ -30,14 +30,14 @@ public static class Helper
         objectToMove.position = b;
     }
 
-    public static IEnumerator MoveFromTo(RectTransform objectToMove, Vector3 a, Vector3 b, float speed)
+    public static IEnumerator MoveFromTo(RectTransform objectToMove, Vector3 a, Vector3 b, float duration)
     {
-        speed *= Time.timeScale;
+        duration *= Time.timeScale;
 
         float t = Time.time;
-        while (Time.time - t < speed)
+        while (Time.time - t < duration)
         {
-            float x = (Time.time - t) / speed;
+            float x = (Time.time - t) / duration;
             objectToMove.localPosition = Vector3.Lerp(a, b, x);
             yield return null;
         }
@@ -48,15 +48,15 @@ public static class Helper
     /// <summary>
     /// Always waits 0.2 seconds plus the extra delay before moving.
     /// </summary>
-    public static IEnumerator MoveFromTo(Transform objectToMove, Vector3 a, Vector3 b, float speed, float delay)
+    public static IEnumerator MoveFromTo(Transform objectToMove, Vector3 a, Vector3 b, float duration, float delay)
     {
-        speed *= Time.timeScale;
+        duration *= Time.timeScale;
         yield return new WaitForSeconds(0.2f + delay);
 
         float t = Time.time;
-        while (Time.time - t < speed)
+        while (Time.time - t < duration)
         {
-            float x = (Time.time - t) / speed;
+            float x = (Time.time - t) / duration;
                 objectToMove.position = Vector3.Lerp(a, b, x);
             yield return null;
         }
