@@ -82,12 +82,12 @@ public class LastGameOutcomeManager : Singleton<LastGameOutcomeManager>
         if (loadGameResponse.ReplayOutcome != null)
         {
             ParseLastGameOutcomeOrReplay(loadGameResponse.ReplayOutcome);
-            PlaceBetResponse errorResp = ReplayDataValidationProcess();
-            if (errorResp != null)
+            PlaceBetResponse correctResponse = ReplayDataValidationProcess();
+            if (correctResponse != null)
             {
                 // When the retry yields a successful response, it replaces the replay data so the
                 // updated state is the one shown.
-                ParseLastGameOutcomeOrReplay(JsonConvert.SerializeObject(errorResp));
+                ParseLastGameOutcomeOrReplay(JsonConvert.SerializeObject(correctResponse));
             }
 
             StartCoroutine(WaitUntilUnfreezed());
