@@ -124,7 +124,7 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
         int[] allSideBets = (int[])System.Enum.GetValues(typeof(SideBetsId));
         // The highest enum value is treated as the last side bet; pressing on it closes the menu
         // and resets to the first bet.
-        int maxSideBetsId = allSideBets.Cast<int>().Max();
+        int maxSideBetsId = allSideBets.Max();
 
         int nextSideBetId = (int)CurrentSideBetsId + 1;
 
@@ -168,7 +168,7 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
     public void ChangeSideBetPayoutTable(int idValue, bool showAnimations = true)
     {
         int[] allSideBets = (int[])System.Enum.GetValues(typeof(SideBetsId));
-        int maxSideBetsId = allSideBets.Cast<int>().Max();
+        int maxSideBetsId = allSideBets.Max();
 
         SetNextBetButtonText(idValue, maxSideBetsId);
         SetPayoutTitle((SideBetsId)idValue);
