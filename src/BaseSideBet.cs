@@ -66,16 +66,14 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
 
     public virtual void ButtonBet(int index, decimal totalBet)
     {
-        decimal totalWager = totalBet;
-        
         // Chips are drawn with the stake as it stands before Bet records the new amount.
-        betContainers[index].MoveAndCreateBetChips(totalWager, SideBets[index], bettingUIUpdater.playerChipsPos);
+        betContainers[index].MoveAndCreateBetChips(totalBet, SideBets[index], bettingUIUpdater.playerChipsPos);
         decimal placed = SideBets[index];
-        Bet(totalWager, index);
+        Bet(totalBet, index);
         // Bet refuses an amount over the limit or after the buy-in; a refused one is neither totalled nor undone.
         if (SideBets[index] == placed) return;
-        betManager.AddSideBetToTotal(totalWager);
-        AddBetToHistory(totalWager,index);
+        betManager.AddSideBetToTotal(totalBet);
+        AddBetToHistory(totalBet,index);
     }
 
     public void InitZero()

@@ -94,8 +94,7 @@ public class SideBetManager : MonoBehaviour, IReferenceProvider, IReferenceReque
 
     public void PlaceBetsFromHistory(bool is2X)
     {
-        var LastRoundBetData = BetManager.LastRoundBetData;
-        if (LastRoundBetData?.SideBetBets is null) 
+        if (BetManager.LastRoundBetData?.SideBetBets is null) 
         { 
             return; 
         }

@@ -327,8 +327,7 @@ namespace Assets.Scripts.Side_Bets.All_side_bet_logic
 
         public override void OnUndoBet(object sender, BetAction betAction)
         {
-            var shouldUndoBet = ShouldUndoBet(betAction);
-            if (shouldUndoBet)
+            if (ShouldUndoBet(betAction))
             {
                 if (betAction is BetAllAction betAllAction)
                 {
