@@ -68,9 +68,9 @@ internal class SideBetsResultsState : BaseGameState, IReferenceRequest
             {
                 _playerHands = new List<CardsContainer>();
 
-                foreach (var bethHolder in GameObject.FindGameObjectsWithTag("Bet Holder"))
+                foreach (var betHolder in GameObject.FindGameObjectsWithTag("Bet Holder"))
                 {
-                    _playerHands.Add(bethHolder.GetComponent<CardsContainer>());
+                    _playerHands.Add(betHolder.GetComponent<CardsContainer>());
                 }
 
                 _playerHands = _playerHands.OrderBy(c => c.transform.GetSiblingIndex()).ToList();

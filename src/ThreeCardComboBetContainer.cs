@@ -67,15 +67,15 @@ public class ThreeCardComboBetContainer : BetContainer
     /// </summary>
     public void ApplyGlows()
     {
-        System.Collections.Generic.List<int> array = new System.Collections.Generic.List<int>();
+        System.Collections.Generic.List<int> selectedIndexes = new System.Collections.Generic.List<int>();
         for (int i = 0; i < selections.Length; i++)
         {
             if (selections[i] == true)
             {
-                array.Add(i);
+                selectedIndexes.Add(i);
             }
         }
 
-        communityCardsGlows.ShowGlows(array.ToArray());
+        communityCardsGlows.ShowGlows(selectedIndexes.ToArray());
     }
 }
