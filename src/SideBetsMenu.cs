@@ -142,12 +142,12 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
             sideBetsUIManager.Close();
             yield return sideBetsUIManager.WaitForAnimation();
 
-            var callWhenToggleIsTrue = toggles[0].GetComponent<CallWhenToggleIsTrue>();
+            var callWhenToggleIsTrue = toggles[(int)SideBetsId.TwoBet].GetComponent<CallWhenToggleIsTrue>();
             // Index 0 is set without firing the toggle event, and the table is changed with
             // triggerEvent false, so OnSideBetChanged and onTransitionEnd stay silent during the
             // reset.
             callWhenToggleIsTrue.SetToggleStateWithoutEvent(true);
-            StartCoroutine(ChangeSideBetPayoutTableCoroutine(0, true, false, false));
+            StartCoroutine(ChangeSideBetPayoutTableCoroutine((int)SideBetsId.TwoBet, true, false, false));
             OnCurrentBetChangedBuyin?.Invoke(SideBetsId.TwoBet, true);
         }
     }
