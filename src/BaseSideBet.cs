@@ -27,7 +27,7 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
 
     public bool hasExitAnimation;
     
-    private StakesScreen stakeScreens;
+    private StakesScreen stakesScreen;
     
     protected virtual void Awake()
     {
@@ -41,9 +41,9 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
     {
         // The stake screen is found once, even if inactive. The other managers are looked up again
         // on every enable.
-        if (stakeScreens is null)
+        if (stakesScreen is null)
         {
-            stakeScreens = FindFirstObjectByType<StakesScreen>(FindObjectsInactive.Include);
+            stakesScreen = FindFirstObjectByType<StakesScreen>(FindObjectsInactive.Include);
         }
 
         betManager = FindFirstObjectByType<BetManager>();
@@ -53,13 +53,13 @@ public abstract class BaseSideBet : MonoBehaviour, ISideBetLogic
         
         // Paired with the unsubscribes in OnDisable so repeated enables do not stack handlers.
         sideBetHistory.onUndoBet += OnUndoBet;
-        stakeScreens.OnChangedStake += OnCoinSizeChange;
+        stakesScreen.OnChangedStake += OnCoinSizeChange;
     }
 
     protected virtual void OnDisable()
     {
         sideBetHistory.onUndoBet -= OnUndoBet;
-        stakeScreens.OnChangedStake -= OnCoinSizeChange;
+        stakesScreen.OnChangedStake -= OnCoinSizeChange;
     }
     
     public virtual void ButtonBet(int index) => ButtonBet(index, betManager.CurrentBet);
