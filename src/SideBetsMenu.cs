@@ -124,7 +124,7 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
         int[] allSideBets = (int[])System.Enum.GetValues(typeof(SideBetsId));
         // The highest enum value is treated as the last side bet; pressing on it closes the menu
         // and resets to the first bet.
-        int maxSideBetsId = allSideBets.Cast<int>().Max();
+        int maxSideBetsId = allSideBets.Max();
 
         int nextSideBetId = (int)CurrentSideBetsId + 1;
 
@@ -142,12 +142,12 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
             sideBetsUIManager.Close();
             yield return sideBetsUIManager.WaitForAnimation();
 
-            var callWhenToggleIsTrue = toggles[0].GetComponent<CallWhenToggleIsTrue>();
+            var callWhenToggleIsTrue = toggles[(int)SideBetsId.TwoBet].GetComponent<CallWhenToggleIsTrue>();
             // Index 0 is set without firing the toggle event, and the table is changed with
             // triggerEvent false, so OnSideBetChanged and onTransitionEnd stay silent during the
             // reset.
             callWhenToggleIsTrue.SetToggleStateWithoutEvent(true);
-            StartCoroutine(ChangeSideBetPayoutTableCoroutine(0, true, false, false));
+            StartCoroutine(ChangeSideBetPayoutTableCoroutine((int)SideBetsId.TwoBet, true, false, false));
             OnCurrentBetChangedBuyin?.Invoke(SideBetsId.TwoBet, true);
         }
     }
@@ -168,7 +168,7 @@ public class SideBetsMenu : MonoBehaviour, IReferenceRequest, IReferenceProvider
     public void ChangeSideBetPayoutTable(int idValue, bool showAnimations = true)
     {
         int[] allSideBets = (int[])System.Enum.GetValues(typeof(SideBetsId));
-        int maxSideBetsId = allSideBets.Cast<int>().Max();
+        int maxSideBetsId = allSideBets.Max();
 
         SetNextBetButtonText(idValue, maxSideBetsId);
         SetPayoutTitle((SideBetsId)idValue);
