@@ -11,16 +11,16 @@ public class GenericClickSoundButton : MonoBehaviour
 {
     public bool setBySelf2 = true;
     private bool wasSet = false;
-    private SoundAgent _soundAgent2;
+    private SoundAgent _soundAgent;
     /// <summary>
     /// This lazy lookup also finds inactive SoundAgents, unlike the search in Start.
     /// </summary>
-    private SoundAgent SoundAgent007 
+    private SoundAgent LazySoundAgent 
     {
         get 
         {
-            if(_soundAgent2 == null) _soundAgent2 = FindFirstObjectByType<SoundAgent>(FindObjectsInactive.Include);
-            return _soundAgent2;
+            if(_soundAgent == null) _soundAgent = FindFirstObjectByType<SoundAgent>(FindObjectsInactive.Include);
+            return _soundAgent;
         }
     }
     void Start()
@@ -42,6 +42,6 @@ public class GenericClickSoundButton : MonoBehaviour
 
     public void PlayGenericSound()
     {
-        SoundAgent007.PlayGenericBtnSound();
+        LazySoundAgent.PlayGenericBtnSound();
     }
 }
