@@ -1,7 +1,6 @@
 using BaseCode;
 using System;
 using System.Collections.Generic;
-using UnityEngine.Localization.Tables;
 using UnityEngine.Localization.Settings;
 
 public static class GenerateHandText
@@ -93,10 +92,10 @@ public static class GenerateHandText
         // "With", "Over" or "Kicker" in the text is replaced, including ones inside the hand name.
         if (LocalizationSettings.SelectedLocale != LocalizationSettings.AvailableLocales.GetLocale("en"))
         {
-            answer = answer.Replace("With", LocalizationSettings.StringDatabase.GetLocalizedString((TableEntryReference)"WITH"));
-            answer = answer.Replace("and", LocalizationSettings.StringDatabase.GetLocalizedString((TableEntryReference)"AND"));
-            answer = answer.Replace("Over", LocalizationSettings.StringDatabase.GetLocalizedString((TableEntryReference)"OVER"));
-            answer = answer.Replace("Kicker", LocalizationSettings.StringDatabase.GetLocalizedString((TableEntryReference)"KICKER"));
+            answer = answer.Replace("With", LocalizationSettings.StringDatabase.GetLocalizedString("WITH"));
+            answer = answer.Replace("and", LocalizationSettings.StringDatabase.GetLocalizedString("AND"));
+            answer = answer.Replace("Over", LocalizationSettings.StringDatabase.GetLocalizedString("OVER"));
+            answer = answer.Replace("Kicker", LocalizationSettings.StringDatabase.GetLocalizedString("KICKER"));
         }
 
         return answer;
@@ -109,9 +108,9 @@ public static class GenerateHandText
     public static string GetBetText(decimal ante, decimal bet, int handIndex)
     {
         return string.Format(
-               LocalizationSettings.StringDatabase.GetLocalizedString((TableEntryReference)"Ante Pays") + ": {0}\n" +
-               LocalizationSettings.StringDatabase.GetLocalizedString((TableEntryReference)"Blind Pays") + ": {1}\n" +
-               LocalizationSettings.StringDatabase.GetLocalizedString((TableEntryReference)"Bet Pays") + ": {2}",
+               LocalizationSettings.StringDatabase.GetLocalizedString("Ante Pays") + ": {0}\n" +
+               LocalizationSettings.StringDatabase.GetLocalizedString("Blind Pays") + ": {1}\n" +
+               LocalizationSettings.StringDatabase.GetLocalizedString("Bet Pays") + ": {2}",
                ante * 2, BetCalculator.GetMultiplierForBlind(handIndex) * ante, bet * 2);
     }
 
@@ -119,7 +118,7 @@ public static class GenerateHandText
     {
         
         decimal multiplier = BetCalculator.GetMultiplierForBlind(index);
-        return string.Format(LocalizationSettings.StringDatabase.GetLocalizedString((TableEntryReference)"Blind Pays") +  
+        return string.Format(LocalizationSettings.StringDatabase.GetLocalizedString("Blind Pays") +  
                 ": {0}x\n"
                 + LocalizationHelper.GetWinLocalizedText() +
                ": {1}", multiplier, multiplier * ante);
