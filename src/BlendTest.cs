@@ -9,5 +9,5 @@ public class BlendTest : IBlend
 {
 	public int testVaule;
 
-	public string shit => "test pass";
+	public string TestResult => "test pass";
 }

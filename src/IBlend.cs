@@ -4,6 +4,6 @@
 public interface IBlend
 {
 
-    string shit { get; }
+    string TestResult { get; }
 
 }
