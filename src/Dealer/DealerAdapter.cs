@@ -45,7 +45,7 @@ namespace Dealer
 
         public void SendSingnal()
         {
-            ((IDealyerAdapter)Dealer).SendSingnalAction(new DealerSignal(SignalType.Idle));
+            Dealer.SendSingnalAction(new DealerSignal(SignalType.Idle));
         }
 
         /// <summary>
