@@ -128,9 +128,7 @@ public class MainStatesStagesController : WalkthroughStageController
         {
             (Factory.Results() as ResultsState).continueToComparing = false;
 
-            var toShowdownStep = FindStep(showdownStage);
-
-            Context.NextStepSpecific(toShowdownStep);
+            Context.NextStepSpecific(FindStep(showdownStage));
 
             yield return Context.WaitForPanelFinish();
 

@@ -126,8 +126,7 @@ public class Walkthrough : MonoBehaviour, IReferenceProvider
         if (skip != null || skipWithArrow != null)
         {
             string stepToFind = skip != null ? skip.stepAfterSkip : skipWithArrow.stepAfterSkip;
-            int index = FindIndex(stepToFind);
-            CurrentIndex = index;
+            CurrentIndex = FindIndex(stepToFind);
             ApplyStep(CurrentIndex);
         }
         else if (CurrentIndex < Steps.Count - 1)
@@ -218,8 +217,7 @@ public class Walkthrough : MonoBehaviour, IReferenceProvider
 
     public bool IsBehind(WalkthroughStep step)
     {
-        int stepCurrentIndex = GetIndex(step);
-        return CurrentIndex > stepCurrentIndex;
+        return CurrentIndex > GetIndex(step);
     }
 
     public IEnumerator WaitForPanelFinish()

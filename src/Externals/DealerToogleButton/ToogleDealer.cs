@@ -33,8 +33,7 @@ namespace Externals.DealerToogleButton
             // OnEnable runs before Start. On the first enable this sets the toggle before the
             // listener exists, so Change does not run. On later enables, Change runs if the stored
             // value differs.
-            var v = GamePrefs.GetDealerActive();
-            toggle.isOn = v; 
+            toggle.isOn = GamePrefs.GetDealerActive();
         }
 
 
