@@ -7,7 +7,7 @@ public class PopUpTextElement : MonoBehaviour, IPopUpLogic
     [Range(0, 255)] public byte startAlpha = 0;
     [Range(0, 255)] public byte maxAlpha = 255;
     /// <summary>
-    /// This constant is not read; the loop compares against the literal 1.
+    /// The lerp factor at which a fade ends.
     /// </summary>
     const float LERP_END_VALUE = 1f;
     private TextMeshProUGUI tmpElement;
@@ -41,7 +41,7 @@ public class PopUpTextElement : MonoBehaviour, IPopUpLogic
     {
         var timeElapsed = 0f;
         var initialColor = tmpElement.color;
-        while (timeElapsed < 1f)
+        while (timeElapsed < LERP_END_VALUE)
         {
             // lerpSpeed scales the fade; at 0.5 the fade lasts about 2 seconds.
             initialColor.a = Mathf.Lerp(start, end, timeElapsed);
