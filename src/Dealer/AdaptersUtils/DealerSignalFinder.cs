@@ -27,11 +27,11 @@ namespace Dealer.AdaptersUtils
         /// <summary>
         /// Per-seat buy-in counters, sized to the seat count so an index is the seat number.
         /// </summary>
-        private List<int> _inPlayersIndex;
+        private List<int> _buyInCounts;
         /// <summary>
         /// Per-seat counts of consecutive bets since that seat's last check.
         /// </summary>
-        private List<int> _consecutiveBelt;
+        private List<int> _consecutiveBets;
         private BetManager _betManager;
         private GameStateFactory _gameStateFactory;
         private GameStateMachine _stateMachine;
@@ -60,12 +60,12 @@ namespace Dealer.AdaptersUtils
             _allSeats.onBuyInSeat += BuyIn;
             // Both lists are filled with zeros, because indexing an empty list, even one with
             // capacity, throws.
-            _inPlayersIndex = new List<int>(_allSeats.seats.Count);
-            _consecutiveBelt = new List<int>(_allSeats.seats.Count);
+            _buyInCounts = new List<int>(_allSeats.seats.Count);
+            _consecutiveBets = new List<int>(_allSeats.seats.Count);
             for (int i = 0; i < _allSeats.seats.Count; i++)
             {
-                _inPlayersIndex.Add(0);
-                _consecutiveBelt.Add(0);
+                _buyInCounts.Add(0);
+                _consecutiveBets.Add(0);
             }
 
             int seatId = 0;
@@ -92,14 +92,14 @@ namespace Dealer.AdaptersUtils
         /// A seat wins with the ecstatic reaction only when its blind multiplier is above 1.5;
         /// otherwise it gets relieved. With no multipliers, every win is ecstatic.
         /// </summary>
-        private void WinSeat(int id1)
+        private void WinSeat(int seatId)
         {
             GameSessionData gameData = FindFirstObjectByType<GameSessionData>(FindObjectsInactive.Include);
             if (gameData.LastEngineState.BlindMultipliers != null)
             {
-                if (gameData.LastEngineState.BlindMultipliers[id1] > 1.5m)
+                if (gameData.LastEngineState.BlindMultipliers[seatId] > 1.5m)
                 {
-                    WinTriger(id1);
+                    WinTriger(seatId);
                 }
                 else
                 {
@@ -108,7 +108,7 @@ namespace Dealer.AdaptersUtils
             }
             else
             {
-                WinTriger(id1);
+                WinTriger(seatId);
             }
         }
 
@@ -131,11 +131,11 @@ namespace Dealer.AdaptersUtils
             }
 
             // On the flop, turn and river the dealer may play a playful reaction.
-            var skipStates = new List<PlayerStateType>();
-            skipStates.Add(PlayerStateType.FLOP);
-            skipStates.Add(PlayerStateType.RIVER);
-            skipStates.Add(PlayerStateType.TURN);
-            if (skipStates.Count(PlayerStateType => (_gameStateFactory.GetStateByType(PlayerStateType).GetType() ==
+            var playfulStates = new List<PlayerStateType>();
+            playfulStates.Add(PlayerStateType.FLOP);
+            playfulStates.Add(PlayerStateType.RIVER);
+            playfulStates.Add(PlayerStateType.TURN);
+            if (playfulStates.Count(stateType => (_gameStateFactory.GetStateByType(stateType).GetType() ==
                                                      state.GetType())) != 0)
             {
                 this.RandomCallPlayFoul();
@@ -146,22 +146,22 @@ namespace Dealer.AdaptersUtils
         {
             var ActiveSeat = _betManager.CurrentActiveSeat;
             // Seats outside the counter list are ignored, but the timer is still stopped.
-            if (_consecutiveBelt.Count > ActiveSeat)
+            if (_consecutiveBets.Count > ActiveSeat)
             {
                 if (Datas.IsBetAction)
                 {
-                    _consecutiveBelt[ActiveSeat]++;
+                    _consecutiveBets[ActiveSeat]++;
                 }
                 else
                 {
                     // Example: bet, bet, check on one seat gives a count of 2, which triggers
                     // surprise, then the count is reset.
-                    if (_consecutiveBelt[ActiveSeat] >= Consecutive_CeckForSurprised)
+                    if (_consecutiveBets[ActiveSeat] >= Consecutive_CeckForSurprised)
                     {
                         SurprisedTriger();
                     }
 
-                    _consecutiveBelt[ActiveSeat] = 0;
+                    _consecutiveBets[ActiveSeat] = 0;
                 }
             }
             stopTimer?.Invoke();
@@ -175,18 +175,18 @@ namespace Dealer.AdaptersUtils
         /// <summary>
         /// Any unbuy shows the leaving emotion, even for a seat index beyond the counters.
         /// </summary>
-        private void OnSeatUnBouth(SeatContext arg1, int id)
+        private void OnSeatUnBouth(SeatContext seat, int id)
         {
             SadTriger();
-            if (_inPlayersIndex.Count <= id)
+            if (_buyInCounts.Count <= id)
                 return;
-            _inPlayersIndex[id] = 0;
+            _buyInCounts[id] = 0;
         }
 
         private void OnUndoBet(object sender, BetAction actionsBet)
         {
-            _inPlayersIndex[actionsBet.BetIndex]--;
-            if (_inPlayersIndex[actionsBet.BetIndex] <= 0)
+            _buyInCounts[actionsBet.BetIndex]--;
+            if (_buyInCounts[actionsBet.BetIndex] <= 0)
             {
                 SadTriger();
             }
@@ -213,15 +213,15 @@ namespace Dealer.AdaptersUtils
         /// </summary>
         private void BuyIn(int index)
         {
-            if (_inPlayersIndex.Count <= index)
+            if (_buyInCounts.Count <= index)
                 return;
 
-            if (_inPlayersIndex[index] < 1)
+            if (_buyInCounts[index] < 1)
             {
                 WelcomeTriger();
             }
 
-            _inPlayersIndex[index]++;
+            _buyInCounts[index]++;
         }
 
         public void WelcomeTriger()
