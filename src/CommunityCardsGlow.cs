@@ -22,9 +22,9 @@ public class CommunityCardsGlow : MonoBehaviour ,IReferenceProvider
 
 	public void HideAllGlows()
 	{
-		foreach (var i in glows)
+		foreach (var glow in glows)
 		{
-			i.enabled = false;
+			glow.enabled = false;
 		}
 	}
 

@@ -33,8 +33,8 @@ public class DealerQualifingHandsDisplayer : MonoBehaviour
             handObj.GetComponentInChildren<LocalizedTextMeshPro>().EnglishText = qualifingHand.name;
             // Converts each inspector rank and suit pair into a Card; the hand keeps the inspector
             // order.
-            var c = qualifingHand.hand.Select(card => new Card(card.rank, card.suit)).ToArray();
-            handObj.GetComponentInChildren<MiniHandCardsDisplayer>().DisplayHand(c, true);
+            var cards = qualifingHand.hand.Select(card => new Card(card.rank, card.suit)).ToArray();
+            handObj.GetComponentInChildren<MiniHandCardsDisplayer>().DisplayHand(cards, true);
         }
     }
 }

@@ -65,20 +65,20 @@ public class SwooshRotationEffect : MonoBehaviour
 
     private bool HasReachedTargetRotation()
     {
-        bool returnStatement = false;
+        bool reached = false;
         switch (this.rotationTarget)
         {
             case RotationTarget.Half180:
                 // Euler angles here lie in 0 to 360, so 0 or 180 was reached or crossed this frame
                 // when the old and the current angle lie in different halves.
-                returnStatement = (int)(this.oldRotation / 180) != (int)(this.currentRotation / 180);
+                reached = (int)(this.oldRotation / 180) != (int)(this.currentRotation / 180);
                 break;
             case RotationTarget.Full360:
                 // Crossing 0 shows as a jump of more than half a turn, from near 360 to near 0 or back.
-                returnStatement = Mathf.Abs(this.currentRotation - this.oldRotation) > 180;
+                reached = Mathf.Abs(this.currentRotation - this.oldRotation) > 180;
                 break;
         }
-        return returnStatement;
+        return reached;
     }
     #endregion
 }

@@ -82,17 +82,17 @@ public class WalkthroughParser
         where TStep : WalkthroughStep, new()
     {
         // value to return from function
-        TStep walkthrough = new();
+        TStep step = new();
 
         foreach (KeyValuePair<string, string> fieldData in fields)
         {
             string fieldName = fieldData.Key;
             string fieldValue = fieldData.Value;
 
-            SetFieldValue(walkthrough, fieldName, fieldValue);
+            SetFieldValue(step, fieldName, fieldValue);
         }
 
-        return walkthrough;
+        return step;
     }
 
     void SetFieldValue(object obj, string fieldName, string value)

@@ -14,7 +14,7 @@ namespace Dealer_Api_alvitra
             dealer.OnEmotionOccured += EmoutionSetter;
         }
 
-        private void EmoutionSetter(DealerOutData obj)
+        private void EmoutionSetter(DealerOutData emoutionData)
         {
         }
     }

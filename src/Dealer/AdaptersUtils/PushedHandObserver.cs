@@ -19,7 +19,7 @@ namespace Dealer.AdaptersUtils
         private bool _coruntineEnabled;
         private GameObject _ceckedObject;
         private const int IndexOfPanel = 2;
-        private bool _oldgmEnabStatus;
+        private bool _wasActive;
 
         private void Awake()
         {
@@ -59,12 +59,12 @@ namespace Dealer.AdaptersUtils
             {
                 // Fires only when the panel goes from inactive to active, not while it stays
                 // active.
-                if (_ceckedObject.activeSelf && _oldgmEnabStatus != _ceckedObject.activeSelf)
+                if (_ceckedObject.activeSelf && _wasActive != _ceckedObject.activeSelf)
                 {
                     ObjectWasEnabled();
                 }
 
-                _oldgmEnabStatus = _ceckedObject.activeSelf;
+                _wasActive = _ceckedObject.activeSelf;
             }
             else
             {

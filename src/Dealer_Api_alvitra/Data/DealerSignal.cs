@@ -4,9 +4,9 @@ namespace Dealer_Api_alvitra.Data
     {
         public SignalType SignalType;
 
-        public DealerSignal(SignalType typeSygn)
+        public DealerSignal(SignalType signalType)
         {
-            SignalType = typeSygn;
+            SignalType = signalType;
         }
 
         /// <summary>
